@@ -1,0 +1,90 @@
+using System;
+using UnityEngine;
+using UnionAssets.FLE;
+
+public class Ads : MonoSingleton<Ads> {
+	public static bool IsConnected {
+		get {
+			return SA_Singleton<AndroidAdMobController>.instance.IsInited;
+		}
+	}
+	public static bool isAdLoaded;
+	public string interstitialID;
+	public string bannerID;
+	public bool initialised;
+
+	public static void Init(string bannerID, string interstitialID) {
+		if (Instance.initialised) {
+			return;
+		}
+		Debug.Log("Initialising ads");
+		isAdLoaded = false;
+
+		AddEventListener("on_interstitial_ad_closed", Instance.LocalCloseInterstitial);
+		AddEventListener("on_interstitial_ad_failed_loading", Instance.LocalCloseInterstitial);
+		AddEventListener("on_interstitial_ad_loaded", OnInterstisialsLoaded);
+		AddEventListener("on_interstitial_ad_opened", OnInterstisialsOpen);
+
+		Connect(bannerID, interstitialID);
+		Instance.initialised = true;
+	}
+
+	private static void OnInterstisialsLoaded() {
+		isAdLoaded = true;
+	}
+
+	private static void OnInterstisialsOpen() {
+		isAdLoaded = false;
+	}
+
+	public static void Connect(string bannerID, string interstitialID) {
+		Debug.Log("Connecting ads");
+		SA_Singleton<AndroidAdMobController>.instance.Init(bannerID, interstitialID);
+		SA_Singleton<AndroidAdMobController>.instance.LoadInterstitialAd();
+	}
+
+	public static GoogleMobileAdBanner CreateBanner(TextAnchor anchor, GADBannerSize size) {
+		Debug.Log("Creating banner ad");
+		return SA_Singleton<AndroidAdMobController>.instance.CreateAdBanner(anchor, size);
+	}
+
+	public static void DestroyBanner(int bannerID) {
+		Debug.Log("Removing banner ad: " + bannerID);
+		SA_Singleton<AndroidAdMobController>.instance.DestroyBanner(bannerID);
+	}
+
+	public static void CreateInterstitial(Action callback) {
+		Debug.Log("Loading interstitial ad");
+		Instance.interstitialCallback = callback;
+		if (isAdLoaded) {
+			SA_Singleton<AndroidAdMobController>.instance.ShowInterstitialAd();
+			isAdLoaded = false;
+		}
+	}
+
+	Action interstitialCallback;
+
+	void LocalCloseInterstitial () {
+		SA_Singleton<AndroidAdMobController>.instance.LoadInterstitialAd();
+		Debug.Log("Interstitial closed");
+		if(Instance.interstitialCallback != null) {
+			Instance.interstitialCallback();
+		}
+	}
+
+	static void AddEventListener(string eventName, EventHandlerFunction listener) {
+		SA_Singleton<AndroidAdMobController>.instance.addEventListener(eventName, listener);
+	}
+
+	static void AddEventListener(string eventName, DataEventHandlerFunction listener) {
+		SA_Singleton<AndroidAdMobController>.instance.addEventListener(eventName, listener);
+	}
+
+	static void RemoveEventListener(string eventName, EventHandlerFunction listener) {
+		SA_Singleton<AndroidAdMobController>.instance.removeEventListener(eventName, listener);
+	}
+
+	static void RemoveEventListener(string eventName, DataEventHandlerFunction listener) {
+		SA_Singleton<AndroidAdMobController>.instance.removeEventListener(eventName, listener);
+	}
+}

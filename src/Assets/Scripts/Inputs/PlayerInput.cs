@@ -1,0 +1,199 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class PlayerInput
+{
+    private int playerID;
+    private Dictionary<GameButtons, InputInfo> buttons;
+    private const int Controller1ACode = 350;
+    private const int ControllerCodeStep = 20;
+
+    public PlayerInput(int playerID)
+    {
+        this.playerID = playerID;
+
+        buttons = new Dictionary<GameButtons, InputInfo>(4);
+        if (playerID == 0)
+        {
+            buttons.Add(GameButtons.Confirm, new InputInfo(new KeyCode[] { MultiplayerConfirmKeycodes[playerID], (KeyCode)(Controller1ACode + ControllerCodeStep * playerID), KeyCode.Space }));
+        }
+        else
+        {
+            buttons.Add(GameButtons.Confirm, new InputInfo(new KeyCode[] { MultiplayerConfirmKeycodes[playerID], (KeyCode)(Controller1ACode + ControllerCodeStep * playerID) }));
+        }
+        buttons.Add(GameButtons.Cancel, new InputInfo(new KeyCode[] { (KeyCode)(Controller1ACode + ControllerCodeStep * playerID + 1) }));
+        buttons.Add(GameButtons.AltX, new InputInfo(new KeyCode[] { (KeyCode)(Controller1ACode + ControllerCodeStep * playerID + 2) }));
+        buttons.Add(GameButtons.AltY, new InputInfo(new KeyCode[] { (KeyCode)(Controller1ACode + ControllerCodeStep * playerID + 3) }));
+        buttons.Add(GameButtons.Pause, new InputInfo(new KeyCode[] { (KeyCode)(Controller1ACode + ControllerCodeStep * playerID + 7) }));
+    }
+
+    private static KeyCode[] MultiplayerConfirmKeycodes = new KeyCode[] { KeyCode.Q, KeyCode.C, KeyCode.M, KeyCode.P };
+
+    public void CheckInput()
+    {
+        InputInfo temp;
+        bool tempPressed;
+
+        for (int i = 0; i < 5; ++i)
+        {
+            temp = buttons[(GameButtons)i];
+            tempPressed = false;
+
+            for (int k = 0; k < temp.keycodes.Length; ++k)
+            {
+                if (Input.GetKey(temp.keycodes[k]))
+                {
+                    tempPressed = true;
+                    break;
+                }
+            }
+
+            if (tempPressed)
+            {
+                if (temp.state == InputState.Held)
+                {
+                    temp.holdTime += Time.deltaTime;
+                }
+                else if (temp.state == InputState.Pressed || temp.state == InputState.DoubleTap)
+                {
+                    temp.state = InputState.Held;
+                }
+                else
+                {
+                    temp.holdTime = 0f;
+                    if (Time.time - temp.lastPressedTime < 0.5f)
+                    {
+                        temp.state = InputState.DoubleTap;
+                        temp.lastPressedTime = 0f;
+                    }
+                    else
+                    {
+                        temp.state = InputState.Pressed;
+                        temp.lastPressedTime = Time.time;
+                    }
+                }
+            }
+            else if (temp.state == InputState.Released)
+            {
+                temp.state = InputState.None;
+                temp.holdTime = 0f;
+            }
+            else if (temp.state != InputState.None)
+            {
+                temp.state = InputState.Released;
+            }
+        }
+    }
+
+    public void SetState(GameButtons button, InputState state)
+    {
+        if (button == GameButtons.AllAny)
+        {
+            for (int i = 0; i < 5; ++i)
+            {
+                SetState((GameButtons)i, state);
+            }
+        }
+        else
+        {
+            buttons[button].state = state;
+        }
+    }
+
+    public InputState GetState(GameButtons button)
+    {
+        if (button == GameButtons.AllAny)
+        {
+            return InputState.None;
+        }
+        return buttons[button].state;
+    }
+
+    public bool IsDown(GameButtons button)
+    {
+        if (button == GameButtons.AllAny)
+        {
+            for (int i = 0; i < 5; ++i)
+            {
+                if (IsDown((GameButtons)i))
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+        return buttons[button].state == InputState.Pressed || buttons[button].state == InputState.Held || buttons[button].state == InputState.DoubleTap;
+    }
+
+    public bool IsUp(GameButtons button)
+    {
+        if (button == GameButtons.AllAny)
+        {
+            for (int i = 0; i < 5; ++i)
+            {
+                if (IsUp((GameButtons)i))
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+        return buttons[button].state == InputState.Released || buttons[button].state == InputState.None;
+    }
+
+    public bool IsInState(GameButtons button, InputState state)
+    {
+        if (button == GameButtons.AllAny)
+        {
+            for (int i = 0; i < 5; ++i)
+            {
+                if (IsInState((GameButtons)i, state))
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+        return buttons[button].state == state;
+    }
+
+    public void ClearDoubleTap(GameButtons button)
+    {
+        if (button == GameButtons.AllAny)
+        {
+            for (int i = 0; i < 5; ++i)
+            {
+                ClearDoubleTap((GameButtons)i);
+            }
+        }
+        else
+        {
+            buttons[button].holdTime = 0f;
+        }
+    }
+
+    public float GetHeldTime(GameButtons button)
+    {
+        if (button == GameButtons.AllAny)
+        {
+            return 0f;
+        }
+        return buttons[button].holdTime;
+    }
+}
+
+public class InputInfo
+{
+    public KeyCode[] keycodes;
+    public InputState state;
+    public float lastPressedTime;
+    public float holdTime;
+
+    public InputInfo(KeyCode[] keycodes)
+    {
+        this.keycodes = keycodes;
+        state = InputState.None;
+        lastPressedTime = 0f;
+        holdTime = 0f;
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class FakeBannerHandler : MonoBehaviour
+{
+    public void GotoLink()
+    {
+        MainMenu.FollowLink("https://twitter.com/examplemaker");
+    }
+}

@@ -1,0 +1,44 @@
+using UnityEngine;
+
+public class UIMoon : MonoSingleton<UIMoon> {
+
+    UnityEngine.Animator animator;
+    SpriteRenderer renderer;
+    TrailManager trails;
+
+    private void Start()
+    {
+        animator = GetComponent<UnityEngine.Animator>();
+
+        renderer = GetComponentInChildren<SpriteRenderer>();
+        trails = GetComponentInChildren<TrailManager>();
+        if(trails != null)
+        {
+            trails.SetNewColor(new Color(0.996f, 0.2f, 0.6f, 1));
+            trails.SetColorBlend(0);
+            trails.SetNewColor(new Color(0.196f, 0.796f, 0.992f, 1));
+            trails.SetColorBlend(0);
+            trails.SetNewColor(new Color(0.996f, 0.796f, 0.0f, 1));
+            trails.SetColorBlend(0);
+        }
+    }
+
+    private void Update()
+    {       
+        renderer.transform.rotation = transform.rotation;
+    }
+
+    public void Play()
+    {
+        if (gameObject.activeSelf)
+            return;
+
+        gameObject.SetActive(true);
+        animator.Play("Zoom");
+    }
+
+    public void Stop()
+    {
+        gameObject.SetActive(false);
+    }
+}

@@ -1,0 +1,29 @@
+using UnityEngine;
+
+public class ScrollUVFromTarget : MonoBehaviour 
+{
+	public Transform target;
+	
+	private Transform transform;
+	
+	private Material m;
+	private Vector2 offset;
+	public Vector2 offsetScale = Vector3.one;
+	
+	private void Start()
+	{
+		transform = GetComponent<Transform>();
+		m = renderer.material;
+		
+		offsetScale.x = offsetScale.x * m.GetTextureScale("_MainTex").x / transform.localScale.x;
+		offsetScale.y = offsetScale.y * m.GetTextureScale("_MainTex").y / transform.localScale.y;
+	}
+	
+	private void Update()
+	{
+		offset.x = target.position.x * offsetScale.x;
+		offset.y = target.position.y * offsetScale.y;
+		
+		m.SetTextureOffset("_MainTex", offset);
+	}
+}

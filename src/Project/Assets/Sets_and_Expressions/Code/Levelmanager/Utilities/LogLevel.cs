@@ -1,0 +1,7 @@
+public enum LogLevel
+{
+	None,
+	ErrorsAndInitialisation,
+	Warnings,
+	All
+}

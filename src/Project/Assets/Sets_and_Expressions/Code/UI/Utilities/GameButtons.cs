@@ -1,0 +1,10 @@
+public enum GameButtons
+{
+	Confirm,
+	Cancel,
+	AltX,
+	AltY,
+	Pause,
+	MAX,
+	AllAny,
+}

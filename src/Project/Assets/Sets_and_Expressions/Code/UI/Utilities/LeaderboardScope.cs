@@ -1,0 +1,6 @@
+public enum LeaderboardScope
+{
+	Daily,
+	Weekly,
+	AllTime
+}

@@ -1,0 +1,13 @@
+public enum LockState
+{
+	Locked,
+	Unlockable,
+	Unlocked
+}
+
+public enum UnlockCondition
+{
+	Distance,
+	Date,
+	Special
+}
