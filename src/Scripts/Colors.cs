@@ -10,6 +10,9 @@ public static class Colors
 	
 	private static int lastIndex;
 
+	public static Color Xmas2015Text = new Color(0.992f, 0.031f, 0.294f, 1f);
+	public static Color Xmas2015TextDark = new Color(0.784f, 0.031f, 0f, 1f);
+
 	public static void InitColors()
 	{
 		CheckForHoliday();

@@ -1,4 +1,5 @@
 using UnityEngine;
+using LogLevels = LogLevel;
 using System;
 
 public class CALVAVEX_Messages : MonoBehaviour 

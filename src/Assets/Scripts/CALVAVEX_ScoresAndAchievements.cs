@@ -1,4 +1,5 @@
 using UnityEngine;
+using LogLevels = LogLevel;
 using System;
 using System.Collections.Generic;
 

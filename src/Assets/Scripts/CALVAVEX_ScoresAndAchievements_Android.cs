@@ -1,4 +1,5 @@
 using UnityEngine;
+using LogLevels = LogLevel;
 using System.Collections.Generic;
 using Prime31;
 

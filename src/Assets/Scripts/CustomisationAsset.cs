@@ -21,7 +21,7 @@ public class CustomisationAsset
 		switch (unlockCondition)
 		{
 			case UnlockCondition.Distance:
-				return Mathf.Floor(SinglePlayerStatsManager.TotalDistance * 0.1f) >= distance;
+				return Mathf.Floor(ScoreManager.TotalDistance * 0.1f) >= distance;
 			case UnlockCondition.Date:
 				DateTime date = DateTime.Now.Date;
 				if (dateOrSpecial == Themes.Xmas)

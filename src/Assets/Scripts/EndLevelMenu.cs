@@ -29,6 +29,8 @@ public class EndLevelMenu : MenuBase
 
 	public static int counter = 0;
 
+	public static bool processedEndRun;
+
 	public override void Init ()
 	{
 		base.Init ();

@@ -9,6 +9,10 @@ public class MainMenu : MenuBase
 {
 	[SerializeField]
 	private UISprite screenSizeBox = null;
+	[SerializeField]
+	private UITexture logo = null;
+	[SerializeField]
+	private Renderer background = null;
 	
 	private GoogleMobileAdBanner banner;
 
@@ -28,6 +32,8 @@ public class MainMenu : MenuBase
 		AchievementManager.InitAchievements();
 
 		BillingHack.init ();
+		CALVAVEX_Analytics.Init ("YOUR_FLURRY_API_KEY");
+		CustomisationManager.SetTheme ();
 
 		Ads.Init ("YOUR_BANNER_AD_UNIT_ID", "YOUR_INTERSTITIAL_AD_UNIT_ID");
 		ChartboostSDK.Chartboost.cacheInterstitial (ChartboostSDK.CBLocation.Default);
@@ -150,6 +156,29 @@ public class MainMenu : MenuBase
 	public void OpenSettings ()
 	{
 		UIStateManager.SwitchScreen (UIMenus.Settings);
+	}
+
+	public void StartMultiplayer ()
+	{
+		UIStateManager.SwitchScreen (UIMenus.Players);
+	}
+
+	public static UIPanel Panel
+	{
+		get { return (UIStateManager.GetMenu (UIMenus.MainMenu) as MainMenu).panel; }
+	}
+
+	public static void FollowLink (string url)
+	{
+		Application.OpenURL (url);
+	}
+
+	// Shows the selected theme's logo and background
+	public void SetTheme ()
+	{
+		ThemeAsset theme = CustomisationManager.ThemeAssets;
+		logo.mainTexture = Resources.Load<Texture2D> (theme.LogoTexture);
+		background.material.mainTexture = Resources.Load<Texture2D> (theme.BGTexture);
 	}
 
 	public IEnumerator SetPremium(bool premium)

@@ -8,6 +8,10 @@ public class MenuBase : MonoBehaviour
 	private UITweener[] tweens;
 	private UIButton[] buttons;
 	
+	[HideInInspector]
+	public bool navigableByKeyboard = true;
+	private int navigableIndex = -1;
+
 	public ScreenState State { get; private set; }
 	protected UIPanel panel { get; private set; }
 
@@ -155,6 +159,44 @@ public class MenuBase : MonoBehaviour
 	public void DisableInput ()
 	{
 		SetInput (false);
+	}
+
+	#endregion
+
+	#region Keyboard and controller navigation
+
+	// True while a keyboard or controller is on one of the screen's buttons
+	public bool IsNavigatingMenus ()
+	{
+		return navigableByKeyboard && navigableIndex >= 0;
+	}
+
+	// Puts the keyboard or controller on the screen's button at that index (-1: on none)
+	public void SelectNavigableButton (int index)
+	{
+		DeselectHoveredButton ();
+		navigableIndex = index;
+		SelectNavigableButton (true);
+	}
+
+	// Hovers, or stops hovering, the button the keyboard or controller is on
+	public void SelectNavigableButton (bool hover)
+	{
+		if (buttons == null)
+		{
+			buttons = GetComponentsInChildren<UIButton>(true);
+		}
+
+		if (navigableIndex >= 0 && navigableIndex < buttons.Length)
+		{
+			buttons[navigableIndex].SendMessage ("OnHover", hover);
+		}
+	}
+
+	public void DeselectHoveredButton ()
+	{
+		SelectNavigableButton (false);
+		navigableIndex = -1;
 	}
 
 	#endregion

@@ -41,6 +41,14 @@ public class AudioTrack : MonoBehaviour
 
     public bool Loop { get { return source.loop; } set { source.loop = value; } }
 
+    private void Awake()
+    {
+        if (source == null)
+        {
+            source = GetComponent<AudioSource>();
+        }
+    }
+
     public void SetClip(string trackName, string extension)
     {
         string file = "Audio/";

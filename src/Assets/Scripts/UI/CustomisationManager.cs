@@ -308,7 +308,7 @@ public class CustomisationManager : MonoSingleton<CustomisationManager>
         {
             if (MonoSingleton<CustomisationManager>.Instance.characters[i].lockState == LockState.Locked)
             {
-                if (MonoSingleton<CustomisationManager>.Instance.characters[i].unlockCondition == CustomiseData.UnlockCondition.Distance && MonoSingleton<CustomisationManager>.Instance.characters[i].distance == 0)
+                if (MonoSingleton<CustomisationManager>.Instance.characters[i].unlockCondition == UnlockCondition.Distance && MonoSingleton<CustomisationManager>.Instance.characters[i].distance == 0)
                 {
                     CustomisationManager.SetLockState((Characters)i, LockState.Unlocked);
                 }
@@ -328,7 +328,7 @@ public class CustomisationManager : MonoSingleton<CustomisationManager>
         {
             if (MonoSingleton<CustomisationManager>.Instance.trails[i].lockState == LockState.Locked)
             {
-                if (MonoSingleton<CustomisationManager>.Instance.trails[i].unlockCondition == CustomiseData.UnlockCondition.Distance && MonoSingleton<CustomisationManager>.Instance.trails[i].distance == 0)
+                if (MonoSingleton<CustomisationManager>.Instance.trails[i].unlockCondition == UnlockCondition.Distance && MonoSingleton<CustomisationManager>.Instance.trails[i].distance == 0)
                 {
                     CustomisationManager.SetLockState((TrailType)i, LockState.Unlocked);
                 }
@@ -348,7 +348,7 @@ public class CustomisationManager : MonoSingleton<CustomisationManager>
         {
             if (MonoSingleton<CustomisationManager>.Instance.themes[i].lockState == LockState.Locked)
             {
-                if (MonoSingleton<CustomisationManager>.Instance.themes[i].unlockCondition == CustomiseData.UnlockCondition.Distance && MonoSingleton<CustomisationManager>.Instance.themes[i].distance == 0)
+                if (MonoSingleton<CustomisationManager>.Instance.themes[i].unlockCondition == UnlockCondition.Distance && MonoSingleton<CustomisationManager>.Instance.themes[i].distance == 0)
                 {
                     CustomisationManager.SetLockState((Themes)i, LockState.Unlocked);
                 }

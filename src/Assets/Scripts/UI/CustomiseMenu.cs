@@ -245,17 +245,29 @@ public abstract class CustomiseMenu : MenuBase
 
     public void ToCustomiseCharacters()
     {
+        SetEnteredFrom();
         UIStateManager.SwitchScreen(UIMenus.Characters);
     }
 
     public void ToCustomiseTrails()
     {
+        SetEnteredFrom();
         UIStateManager.SwitchScreen(UIMenus.Trails);
     }
 
     public void ToCustomiseThemes()
     {
+        SetEnteredFrom();
         UIStateManager.SwitchScreen(UIMenus.Themes);
+    }
+
+    // Entering from outside the customise screens: Back returns there
+    private static void SetEnteredFrom()
+    {
+        if (!(UIStateManager.GetMenu(UIStateManager.CurrentMenu) is CustomiseMenu))
+        {
+            enteredFromMain = UIStateManager.CurrentMenu == UIMenus.MainMenu;
+        }
     }
 
     public void BackToGame()

@@ -9,7 +9,7 @@ public static class DeviceInfo
 	public static string Platform { get; private set; }
 	public static string OS { get; private set; }
 	public static float ScreenRatio { get; private set; }
-	public static bool  IsPortraitDisplay { get; private set; }
+	public static bool  IsLandscapeDisplay { get; private set; }
     public static float FPS
     {
         get
@@ -45,8 +45,8 @@ public static class DeviceInfo
 		ScreenRatio = (float)Screen.height / (float)Screen.width;
 
 		// Correct orientation issues when playing on a big screen
-		IsPortraitDisplay = ScreenRatio < 1f;
-		if (IsPortraitDisplay)
+		IsLandscapeDisplay = ScreenRatio < 1f;
+		if (IsLandscapeDisplay)
 		{
 			ScreenRatio = 1f / ScreenRatio;
 		}

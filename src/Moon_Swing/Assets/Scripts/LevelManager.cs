@@ -38,6 +38,7 @@ public class LevelManager : MonoSingleton<LevelManager> {
 	private float deathFlashTimer;
 	public ScreenShake screenShake;
 	public static bool TutorialMode;
+	public static int Players { get; private set; }
 
 	protected override void Awake() {
 		base.Awake();
@@ -122,6 +123,23 @@ public class LevelManager : MonoSingleton<LevelManager> {
 		MonoSingleton<LevelManager>.Instance.Init();
 	}
 
+	public static void SetConnectedPlayers(bool[] connectedPlayers) {
+		Players = 0;
+		foreach (bool connected in connectedPlayers) {
+			if (connected)
+				Players++;
+		}
+	}
+
+	public void UnPause() {
+		moon.Pause(false);
+	}
+
+	public void EndGame() {
+		ResetLevel();
+		UIStateManager.SwitchScreen(UIMenus.MainMenu);
+	}
+
 	public static void StartLevel() {
 		MonoSingleton<LevelManager>.Instance.startGameTransitionTimer = 0.5f;
 		InputManager.CancelInput(0.5f);
@@ -168,6 +186,9 @@ public class LevelManager : MonoSingleton<LevelManager> {
 		LevelGenerationUpdate();
 
 		if (moon.Dying == false) {
+			vertCamera.SetHeight(moon.transform.position.y, moon.transform.position.x);
+			ScoreManager.SetDistance(moon.transform.position.y);
+
 			if (moon.transform.position.y < vertCamera.height - 12f) {
 				AchievementManager.UnlockAchievement(Achievements.LockTheDoor);
 				moon.Kill(new Vector3(moon.transform.position.x, 20f, 0f));
@@ -220,7 +241,7 @@ public class LevelManager : MonoSingleton<LevelManager> {
 
 	public void MoonDied(Vector3 pos, Vector3 velocity, Color color) {
 		bestDistance.SetNewHeight(ScoreManager.Distance, false);
-		lastDistance.SetNewHeight(ScoreManager.Distance);
+		lastDistance.SetNewHeight(ScoreManager.Distance, true);
 
 		StartCoroutine(SpawnDeathShards(pos, velocity, color));
 
@@ -228,7 +249,7 @@ public class LevelManager : MonoSingleton<LevelManager> {
 		runAtLeastOnce = true;
 
 		vertCamera.endStopHeight = moon.GetTrailBottom() + (vertCamera.camera.orthographicSize * 2);
-		StartCoroutine(FadeVolumeAndPitch(slowdownDuration, 0.125f, AudioController.GetCurrentMusic().primaryAudioSource));
+		StartCoroutine(FadeVolumeAndPitch(slowdownDuration, 0.125f, AudioController.GetCurrentMusic().Source));
 		AudioController.Play("crash");
 		StartCoroutine(DeathColorBackground());
 	}
@@ -388,7 +409,7 @@ public class LevelManager : MonoSingleton<LevelManager> {
 		pos -= velocity * Time.fixedDeltaTime * 2;
 		for (var i = 0; i < 75; ++i) {
 			var s = shardsPool.GetFromPool(pos, transform) as MoonShard;
-			s.Init(velocity);
+			s.Init(velocity, 0.125f);
 			if (i == 0) {
 				if (shardMaterial == null)
 					shardMaterial = s.renderer.material;

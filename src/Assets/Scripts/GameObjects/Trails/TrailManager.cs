@@ -57,6 +57,16 @@ public class TrailManager : BaseEntity
         }
     }
 
+    // Puts the trails back to their start colours
+    public virtual void ResetColors()
+    {
+        trailIndex = 0;
+        for (int i = 0; i < trails.Length; i++)
+        {
+            trails[i].material.color = Colors.EntityColors[i];
+        }
+    }
+
     public virtual void Pause(bool pause)
     {
         Paused = pause;

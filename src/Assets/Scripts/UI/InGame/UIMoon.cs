@@ -37,6 +37,23 @@ public class UIMoon : MonoSingleton<UIMoon> {
         animator.Play("Zoom");
     }
 
+    // The menu moon takes the selected theme's sprite and trail colours
+    public void SetTrailTheme()
+    {
+        ThemeAsset theme = CustomisationManager.ThemeAssets;
+        renderer.sprite = theme.MenuMoonSprite;
+
+        if (trails != null)
+        {
+            trails.ResetColors();
+            foreach (Color c in theme.TrailStartColors)
+            {
+                trails.SetNewColor(c);
+                trails.SetColorBlend(0);
+            }
+        }
+    }
+
     public void Stop()
     {
         gameObject.SetActive(false);

@@ -3,5 +3,10 @@ public enum LogLevel
 	None,
 	ErrorsAndInitialisation,
 	Warnings,
-	All
+	All,
+	Minimal = ErrorsAndInitialisation,
+	NonFatalError = ErrorsAndInitialisation,
+	Warnings_Only = Warnings,
+	Verbose = All,
+	ForceAlways = None
 }

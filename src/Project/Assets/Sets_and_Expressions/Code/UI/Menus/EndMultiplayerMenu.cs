@@ -40,7 +40,7 @@ public class EndMultiplayerMenu : MenuBase
 	protected override void ScreenOpening()
 	{
 		base.ScreenOpening ();
-		if (AudioController.GetMusic() == null || AudioController.GetMusic().audioID != "OneMoreLine_Remix_slateMaster")
+		if (AudioController.GetCurrentMusic() == null || AudioController.GetCurrentMusic().audioID != "OneMoreLine_Remix_slateMaster")
 			AudioController.PlayMusic("OneMoreLine_Remix_slateMaster", 0.8f, 0.25f);
 		AudioController.Stop("reverse");
 		resultsTimer = -1000;

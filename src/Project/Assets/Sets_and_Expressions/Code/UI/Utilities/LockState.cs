@@ -2,7 +2,8 @@ public enum LockState
 {
 	Locked,
 	Unlockable,
-	Unlocked
+	Unlocked,
+	Hidden
 }
 
 public enum UnlockCondition

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+// The ring drawn round the planet the moon orbits
+public class GravityWell : BaseEntity
+{
+}

@@ -1,0 +1,12 @@
+public enum Achievements
+{
+	MiniSprint,
+	Sprint,
+	MegaSprint,
+	InsaneSprint,
+	WinAtLife,
+	Walk500Miles,
+	NothingsGonnaStopMe,
+	WorthIt,
+	LockTheDoor
+}

@@ -1,0 +1,8 @@
+public enum InputState
+{
+	None,
+	Pressed,
+	Held,
+	Released,
+	DoubleTap
+}

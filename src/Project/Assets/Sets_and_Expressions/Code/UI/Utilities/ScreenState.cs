@@ -1,0 +1,7 @@
+public enum ScreenState
+{
+	Opening,
+	Open,
+	Closing,
+	Closed
+}

@@ -1,0 +1,11 @@
+public enum Themes
+{
+	Random = -1,
+	Normal,
+	Xmas,
+	Xmas2015,
+	AusDay,
+	ChineseNY,
+	Humble,
+	Steam
+}

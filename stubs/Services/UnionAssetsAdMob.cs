@@ -1,0 +1,165 @@
+// Stand-in for UnionAssets' (Stan's Assets) Android AdMob and immersive-mode plug-ins:
+// no ad is fetched or drawn. Calls are logged; banners keep their shown/hidden state; an
+// interstitial "loads" at once, and showing one counts it (AndroidAdMobController.interstitialsShown),
+// opens and closes it at once, raising the same named events as the plug-in.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnionAssets.FLE;
+
+namespace UnionAssets.FLE
+{
+	public delegate void EventHandlerFunction();
+	public delegate void DataEventHandlerFunction(object data);
+}
+
+public static class SA_Singleton<T> where T : class, new()
+{
+	private static T mInstance;
+
+	public static T instance
+	{
+		get
+		{
+			if (mInstance == null)
+			{
+				mInstance = new T();
+			}
+			return mInstance;
+		}
+	}
+}
+
+public enum GADBannerSize
+{
+	SMART_BANNER,
+}
+
+public class GoogleMobileAdBanner
+{
+	public readonly int id;
+
+	public bool visible { get; private set; }
+
+	public GoogleMobileAdBanner(int id)
+	{
+		this.id = id;
+		visible = true;
+	}
+
+	public void Show()
+	{
+		Debug.Log("AdMob (stand-in): show banner " + id);
+		visible = true;
+	}
+
+	public void Hide()
+	{
+		Debug.Log("AdMob (stand-in): hide banner " + id);
+		visible = false;
+	}
+}
+
+public class AndroidAdMobController
+{
+	public static int interstitialsShown;
+
+	private readonly Dictionary<string, List<Delegate>> listeners = new Dictionary<string, List<Delegate>>();
+	private readonly Dictionary<int, GoogleMobileAdBanner> banners = new Dictionary<int, GoogleMobileAdBanner>();
+	private int nextBannerId = 1;
+
+	public bool IsInited { get; private set; }
+
+	public void Init(string bannerId, string interstitialId)
+	{
+		Debug.Log("AdMob (stand-in): init, banner unit " + bannerId + ", interstitial unit " + interstitialId);
+		IsInited = true;
+	}
+
+	public GoogleMobileAdBanner CreateAdBanner(TextAnchor anchor, GADBannerSize size)
+	{
+		GoogleMobileAdBanner banner = new GoogleMobileAdBanner(nextBannerId++);
+		Debug.Log("AdMob (stand-in): banner " + banner.id + " created, " + size + " at " + anchor);
+		banners[banner.id] = banner;
+		return banner;
+	}
+
+	public void DestroyBanner(int id)
+	{
+		Debug.Log("AdMob (stand-in): banner " + id + " destroyed");
+		GoogleMobileAdBanner banner;
+		if (banners.TryGetValue(id, out banner))
+		{
+			banner.Hide();
+			banners.Remove(id);
+		}
+	}
+
+	public void LoadInterstitialAd()
+	{
+		Debug.Log("AdMob (stand-in): interstitial load asked");
+		Dispatch("on_interstitial_ad_loaded");
+	}
+
+	public void ShowInterstitialAd()
+	{
+		interstitialsShown++;
+		Debug.Log("AdMob (stand-in): interstitial shown (" + interstitialsShown + " so far)");
+		Dispatch("on_interstitial_ad_opened");
+		Dispatch("on_interstitial_ad_closed");
+	}
+
+	public void addEventListener(string eventName, EventHandlerFunction listener)
+	{
+		Listeners(eventName).Add(listener);
+	}
+
+	public void addEventListener(string eventName, DataEventHandlerFunction listener)
+	{
+		Listeners(eventName).Add(listener);
+	}
+
+	public void removeEventListener(string eventName, EventHandlerFunction listener)
+	{
+		Listeners(eventName).Remove(listener);
+	}
+
+	public void removeEventListener(string eventName, DataEventHandlerFunction listener)
+	{
+		Listeners(eventName).Remove(listener);
+	}
+
+	private List<Delegate> Listeners(string eventName)
+	{
+		List<Delegate> list;
+		if (!listeners.TryGetValue(eventName, out list))
+		{
+			list = new List<Delegate>();
+			listeners[eventName] = list;
+		}
+		return list;
+	}
+
+	private void Dispatch(string eventName)
+	{
+		foreach (Delegate listener in Listeners(eventName).ToArray())
+		{
+			if (listener is EventHandlerFunction)
+			{
+				((EventHandlerFunction)listener)();
+			}
+			else
+			{
+				((DataEventHandlerFunction)listener)(null);
+			}
+		}
+	}
+}
+
+public class ImmersiveMode
+{
+	public void EnableImmersiveMode()
+	{
+		Debug.Log("ImmersiveMode (stand-in): immersive mode asked");
+	}
+}
