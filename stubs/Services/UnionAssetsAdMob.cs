@@ -1,7 +1,7 @@
 // Stand-in for UnionAssets' (Stan's Assets) Android AdMob and immersive-mode plug-ins:
 // no ad is fetched or drawn. Calls are logged; banners keep their shown/hidden state; an
-// interstitial "loads" at once, and showing one counts it (AndroidAdMobController.interstitialsShown),
-// opens and closes it at once, raising the same named events as the plug-in.
+// interstitial "loads" when asked, and showing one counts it (AndroidAdMobController.interstitialsShown),
+// opens and closes it, raising the same named events as the plug-in, on the next frame, as the native side's messages arrive.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -140,7 +140,36 @@ public class AndroidAdMobController
 		return list;
 	}
 
+	// The plug-in's messages reach the game on the next frame
+	private class Messenger : MonoBehaviour
+	{
+		public AndroidAdMobController controller;
+		public readonly Queue<string> pending = new Queue<string>();
+
+		private void Update()
+		{
+			while (pending.Count > 0)
+			{
+				controller.DispatchNow(pending.Dequeue());
+			}
+		}
+	}
+
+	private Messenger messenger;
+
 	private void Dispatch(string eventName)
+	{
+		if (messenger == null)
+		{
+			GameObject go = new GameObject("AdMob messages");
+			UnityEngine.Object.DontDestroyOnLoad(go);
+			messenger = go.AddComponent<Messenger>();
+			messenger.controller = this;
+		}
+		messenger.pending.Enqueue(eventName);
+	}
+
+	private void DispatchNow(string eventName)
 	{
 		foreach (Delegate listener in Listeners(eventName).ToArray())
 		{

@@ -138,6 +138,14 @@ namespace UnityEngine
 			RunPhase("Update");
 			ResumeCoroutines();
 			RunPhase("LateUpdate");
+			foreach (GameObject go in objects.ToArray())
+			{
+				TrailRenderer trail = go.GetComponent<TrailRenderer>();
+				if (trail != null && go.activeInHierarchy)
+				{
+					trail.Sample();
+				}
+			}
 			ProcessDestroys();
 		}
 

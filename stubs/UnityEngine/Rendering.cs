@@ -410,9 +410,34 @@ namespace UnityEngine
 		}
 	}
 
+	// Keeps where it has been over the last `time` seconds: its bounds cover that trail
 	public class TrailRenderer : Renderer
 	{
 		public float time = 5f;
+		private readonly List<KeyValuePair<float, Vector3>> points = new List<KeyValuePair<float, Vector3>>();
+
+		internal void Sample()
+		{
+			points.RemoveAll(p => p.Key < Time.time - time);
+			if (time > 0f)
+			{
+				points.Add(new KeyValuePair<float, Vector3>(Time.time, transform.position));
+			}
+		}
+
+		public new Bounds bounds
+		{
+			get
+			{
+				Vector3 min = transform.position, max = transform.position;
+				foreach (KeyValuePair<float, Vector3> p in points)
+				{
+					min = Vector3.Min(min, p.Value);
+					max = Vector3.Max(max, p.Value);
+				}
+				return new Bounds((min + max) * 0.5f, max - min);
+			}
+		}
 	}
 
 	public class Camera : Behaviour
