@@ -121,23 +121,6 @@ namespace UnityEngine
 		public static void SetFloat(string key, float value) { Set(key, "f:" + value.ToString("R", CultureInfo.InvariantCulture)); }
 		public static void SetString(string key, string value) { Set(key, "s:" + value); }
 
-		public static bool HasKey(string key)
-		{
-			return values.ContainsKey(key);
-		}
-
-		public static void DeleteKey(string key)
-		{
-			values.Remove(key);
-			Save();
-		}
-
-		public static void DeleteAll()
-		{
-			values.Clear();
-			Save();
-		}
-
 		private static void Set(string key, string value)
 		{
 			values[key] = value;
@@ -158,11 +141,6 @@ namespace UnityEngine
 		public static void Log(object message)
 		{
 			Console.WriteLine(message);
-		}
-
-		public static void LogWarning(object message)
-		{
-			Console.WriteLine("Warning: " + message);
 		}
 
 		public static void LogError(object message)

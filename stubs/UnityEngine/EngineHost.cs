@@ -173,11 +173,6 @@ namespace UnityEngine
 			Input.axes[name] = value;
 		}
 
-		public static void SetMousePosition(Vector3 position)
-		{
-			Input.mousePosition = position;
-		}
-
 		// ---- objects and their lifecycle ----
 
 		internal static void Register(GameObject go)

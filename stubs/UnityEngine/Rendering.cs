@@ -142,29 +142,6 @@ namespace UnityEngine
 		{
 		}
 
-		public void SetPixel(int x, int y, Color color)
-		{
-			if (x >= 0 && y >= 0 && x < w && y < h)
-			{
-				pixels[y * w + x] = color;
-			}
-		}
-
-		public Color GetPixel(int x, int y)
-		{
-			return pixels[Math.Clamp(y, 0, h - 1) * w + Math.Clamp(x, 0, w - 1)];
-		}
-
-		public void SetPixels(Color[] colors)
-		{
-			Array.Copy(colors, pixels, Math.Min(colors.Length, pixels.Length));
-		}
-
-		public Color[] GetPixels()
-		{
-			return (Color[])pixels.Clone();
-		}
-
 		// Nothing is rendered: the active render texture's pixels are blank.
 		public void ReadPixels(Rect source, int destX, int destY)
 		{
@@ -172,7 +149,10 @@ namespace UnityEngine
 			{
 				for (int x = 0; x < (int)source.width; x++)
 				{
-					SetPixel(destX + x, destY + y, Color.clear);
+					if (destX + x < w && destY + y < h)
+					{
+						pixels[(destY + y) * w + destX + x] = Color.clear;
+					}
 				}
 			}
 		}
@@ -281,8 +261,6 @@ namespace UnityEngine
 	public class Mesh : Object
 	{
 		public Vector3[] vertices = new Vector3[0];
-		public Color[] colors = new Color[0];
-		public Vector2[] uv = new Vector2[0];
 		public int[] triangles = new int[0];
 
 		public Bounds bounds
@@ -297,8 +275,8 @@ namespace UnityEngine
 				Vector3 max = vertices[0];
 				foreach (Vector3 v in vertices)
 				{
-					min = new Vector3(Math.Min(min.x, v.x), Math.Min(min.y, v.y), Math.Min(min.z, v.z));
-					max = new Vector3(Math.Max(max.x, v.x), Math.Max(max.y, v.y), Math.Max(max.z, v.z));
+					min = Vector3.Min(min, v);
+					max = Vector3.Max(max, v);
 				}
 				return new Bounds((min + max) * 0.5f, max - min);
 			}
@@ -307,8 +285,6 @@ namespace UnityEngine
 		public void Clear()
 		{
 			vertices = new Vector3[0];
-			colors = new Color[0];
-			uv = new Vector2[0];
 			triangles = new int[0];
 		}
 

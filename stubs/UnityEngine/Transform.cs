@@ -49,28 +49,10 @@ namespace UnityEngine
 			}
 		}
 
-		public void SetParent(Transform newParent)
-		{
-			parent = newParent;
-		}
-
-		public int childCount { get { return children.Count; } }
-
-		public Transform GetChild(int index)
-		{
-			return children[index];
-		}
-
 		public Vector3 localPosition
 		{
 			get { return localPos; }
 			set { localPos = value; }
-		}
-
-		public Quaternion localRotation
-		{
-			get { return localRot; }
-			set { localRot = value; }
 		}
 
 		public Vector3 localScale
@@ -109,10 +91,7 @@ namespace UnityEngine
 			set { localRot = ReferenceEquals(parentTransform, null) ? value : Quaternion.Inverse(parentTransform.rotation) * value; }
 		}
 
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } }
 		public Vector3 right { get { return rotation * Vector3.right; } }
-		public Vector3 up { get { return rotation * Vector3.up; } }
-		public Vector3 forward { get { return rotation * Vector3.forward; } }
 
 		private static Vector3 Divide(Vector3 a, Vector3 b)
 		{

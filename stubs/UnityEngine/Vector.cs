@@ -212,31 +212,6 @@ namespace UnityEngine
 			return dot > 0.999999f ? 0f : (float)(Math.Acos(dot) * 2.0 * 180.0 / Math.PI);
 		}
 
-		public Vector3 eulerAngles
-		{
-			get
-			{
-				Vector3 f = this * Vector3.forward;
-				Vector3 u = this * Vector3.up;
-				float ex = (float)Math.Asin(Math.Max(-1f, Math.Min(1f, -f.y)));
-				float ey = (float)Math.Atan2(f.x, f.z);
-				Vector3 r = this * Vector3.right;
-				float ez = (float)Math.Atan2(r.y, u.y);
-				if (Math.Abs(f.y) > 0.9999f)
-				{
-					ey = 0f;
-					ez = (float)Math.Atan2(-u.x, r.x);
-				}
-				return new Vector3(Degrees(ex), Degrees(ey), Degrees(ez));
-			}
-		}
-
-		private static float Degrees(float radians)
-		{
-			float d = radians * Mathf.Rad2Deg;
-			return d < 0f ? d + 360f : d;
-		}
-
 		public static Quaternion operator *(Quaternion a, Quaternion b)
 		{
 			return new Quaternion(

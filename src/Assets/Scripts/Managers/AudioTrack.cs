@@ -103,7 +103,7 @@ public class AudioTrack : MonoBehaviour
             fadeDuration -= Time.deltaTime;
             if (fadeDuration > 0f)
             {
-                Volume += fadeStep;
+                Volume += fadeStep * Time.deltaTime;
             }
             else
             {

@@ -1,0 +1,408 @@
+// One test per job of JOBS.md, through the scene as the host builds it and input as a player gives it.
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Prime31;
+using UnityEngine;
+using Xunit;
+
+public class JobTests
+{
+	private static readonly Dictionary<string, object> NoTutorial = new Dictionary<string, object> { { "tutorial", 1 } };
+
+	private static T Find<T>(string name) where T : Component
+	{
+		return EngineHost.SceneObjects.Where(g => g.name == name).Select(g => g.GetComponent<T>()).First(c => c != null);
+	}
+
+	private static bool Playing(string id)
+	{
+		return EngineHost.SceneObjects.Any(g => g.name == "Audio " + id && g.GetComponent<AudioSource>().isPlaying);
+	}
+
+	[Fact]
+	public void Boot_OpensMainMenuWithSettingsServicesMusicAndMenuMoon()
+	{
+		TestGame.Start(new Dictionary<string, object> { { "soundOn", 1 } });
+		Assert.Equal(UIMenus.MainMenu, UIStateManager.CurrentMenu);
+		Assert.False(UIStateManager.Transitioning);
+		Assert.False(Settings.AudioOn);
+		Assert.Equal(0f, AudioListener.volume);
+		Assert.False(ScoresAndAchievements.IsConnected);
+		Assert.Contains("Sign-in failed", TestGame.Log.ToString());
+		Assert.True(CALVAVEX_IAP.IsConnected);
+		Assert.False(CALVAVEX_IAP.IsProductPurchased(BillingHack.RemoveAdsSKU));
+		Assert.True(Ads.IsConnected);
+		Assert.Contains("startSession", FlurryAnalytics.logged);
+		Assert.True(CALVAVEX_Analytics.IsConnected);
+		Assert.Single(ChartboostSDK.Chartboost.cachedInterstitials);
+		Assert.Equal("MenuTrack", AudioController.GetCurrentMusic().audioID);
+		Assert.True(AudioController.GetCurrentMusic().IsPlaying);
+		Assert.True(UIMoon.Instance.gameObject.activeSelf);
+		TestGame.NoExceptions();
+	}
+
+	[Fact]
+	public void PlayRun_ClimbsGrapplesInHoldModeFliesOffAndScores()
+	{
+		TestGame.Start(NoTutorial);
+		VerticalFollow cam = LevelManager.Instance.vertCamera;
+		float menuSize = cam.camera.orthographicSize;
+		TestGame.Do("click StartLevel", "wait 1");
+		Assert.Equal(UIMenus.GameScreen, UIStateManager.CurrentMenu);
+		Assert.True(cam.camera.orthographicSize > menuSize);
+		Assert.True(TestRun.Until(() => TestGame.Moon.transform.position.y > 60, 10));
+		Assert.True(LevelEdge.IsBlocking());
+		TestGame.Do("press");
+		Assert.True(TestRun.Until(() => TestGame.Moon.LockedInOrbit, 4));
+		Assert.True(TestRun.Until(() => !LevelEdge.IsBlocking(), 0.5f));
+		TestGame.Do("wait 0.3");
+		Assert.True(TestGame.Moon.LockedInOrbit);
+		TestGame.Do("release", "wait 0.05");
+		Assert.False(TestGame.Moon.LockedInOrbit);
+		Assert.True(TestRun.Until(() => LevelEdge.IsBlocking(), 0.5f));
+		GrappleMoon moon = TestGame.Moon;
+		Assert.True(ScoreManager.Distance > 60);
+		Assert.Equal(((int)(ScoreManager.Distance / 10)).ToString(), Find<UILabel>("Score").text);
+		Assert.Equal(moon.transform.position.y, cam.height, 1);
+		Assert.True(LevelManager.Instance.CelestialBodies.Count >= 4);
+		Assert.True(LevelManager.Instance.CelestialBodies.Max(b => b.transform.position.y) > moon.transform.position.y + 30);
+		TestGame.NoExceptions();
+	}
+
+	[Fact]
+	public void Tutorial_PausesTheFirstRunUntilATapAndNotAfterTheFirstEndScreen()
+	{
+		TestGame.Start();
+		UITexture frames = TestGame.Menu<GameScreen>(UIMenus.GameScreen).tutorial.GetComponentsInChildren<UITexture>(true).First();
+		TestGame.Do("click StartLevel");
+		Assert.True(TestRun.Until(() => TestGame.Moon.Paused, 8));
+		float y = TestGame.Moon.transform.position.y;
+		Assert.True(y > 40);
+		Rect first = frames.uvRect;
+		TestGame.Do("wait 1");
+		Assert.True(frames.enabled);
+		Assert.NotEqual(first, frames.uvRect);
+		Assert.Equal(y, TestGame.Moon.transform.position.y);
+		TestGame.Do("tap", "wait 0.5");
+		Assert.False(TestGame.Moon.Paused);
+		Assert.True(TestGame.Moon.transform.position.y > y + 3);
+		TestGame.Do("key Escape", "wait 6");
+		Assert.Equal(UIMenus.EndLevelScreen, UIStateManager.CurrentMenu);
+
+		EngineHost.Quit();
+		TestGame.Restart();
+		TestGame.Do("click StartLevel");
+		Assert.True(TestRun.Until(() => TestGame.Moon.transform.position.y > 50, 8));
+		Assert.False(TestGame.Moon.Paused);
+		Assert.False(frames.enabled);
+		TestGame.NoExceptions();
+	}
+
+	[Fact]
+	public void Death_ByEscapeShattersFlashesTracksBackCapturesSavesAndOpensEndScreen()
+	{
+		TestGame.Start(NoTutorial);
+		VerticalFollow cam = LevelManager.Instance.vertCamera;
+		Color sky = cam.camera.backgroundColor;
+		TestGame.Do("click StartLevel");
+		TestRun.Until(() => TestGame.Moon.transform.position.y > 40, 8);
+		TestGame.Do("key Escape");
+		Assert.True(TestGame.Moon.Dying);
+		Assert.NotEqual(sky, cam.camera.backgroundColor);
+		Assert.True(LevelManager.Instance.GetComponentsInChildren<MoonShard>().Length > 0);
+		Assert.True(Playing("crash"));
+		Assert.True(LevelManager.Instance.screenShake.durationTimer > 0);
+		float top = cam.height;
+		TestGame.Do("wait 2.5");
+		Assert.True(cam.height < top);
+		Assert.True(TestRun.Until(() => UIStateManager.CurrentMenu == UIMenus.EndLevelScreen, 6));
+		Assert.NotNull(LevelManager.GetLastScreenshot());
+		Assert.Equal(1, PlayerPrefs.GetInt("totalDeaths"));
+		Assert.True(PlayerPrefs.GetFloat("distance") > 40);
+		TestGame.NoExceptions();
+	}
+
+	[Fact]
+	public void EndLevel_ShowsScoresUnlocksSubmitsAdvertisesAsksRatingAndShares()
+	{
+		List<GPGAchievementMetadata> achievements = new List<GPGAchievementMetadata>();
+		foreach (string a in new[] { "mini_sprint", "sprint", "win_at_life", "walk_500_miles", "nothings_gonna_stop_me" })
+		{
+			achievements.Add(new GPGAchievementMetadata { achievementId = "achievement_" + a, name = a });
+		}
+		TestGame.Start(new Dictionary<string, object> { { "tutorial", 1 }, { "totalDeaths", 18 }, { "totalDistance", 490 } },
+			() => PlayGameServices.TestSignIn(achievements, new List<GPGLeaderboardMetadata> { new GPGLeaderboardMetadata { leaderboardId = "leaderboard_best_distance" } }));
+		TestRun.Climb(130);
+		EndLevelMenu end = TestGame.Menu<EndLevelMenu>(UIMenus.EndLevelScreen);
+		int distance = (int)(ScoreManager.Distance / 10);
+		Assert.Equal(distance.ToString(), end.score.text);
+		Assert.Equal("BEST: " + distance, end.bestScore.text);
+		Assert.Equal("TOTAL: " + distance, end.totalScore.text);
+		Assert.Equal(distance, PlayGameServices.submittedScores.Single().value);
+		Assert.Equal(new[] { "achievement_walk_500_miles", "achievement_win_at_life" }, PlayGameServices.unlockedAchievements.OrderBy(a => a));
+		Assert.Equal(1, AndroidAdMobController.interstitialsShown);
+		Assert.Contains(EtceteraAndroid.asked, a => a.StartsWith("askForReviewNow"));
+		EtceteraAndroidManager.askForReviewRemindMeLaterEvent();
+		Assert.Equal(1, Settings.RateCount);
+
+		TestGame.Do("click ShareTwitter", "click SaveToCameraRoll", "click OpenLeaderboards");
+		string png = Path.Combine(TestGame.Data, "Screenshot.png");
+		Assert.Contains(EtceteraAndroid.asked, a => a.StartsWith("shareWithNativeShareIntent") && a.EndsWith(png));
+		Assert.Equal(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' }, File.ReadAllBytes(png).Take(4));
+		Assert.Contains("show leaderboards", TestGame.Log.ToString());
+		TestGame.Do("click Replay", "wait 1");
+		Assert.Equal(UIMenus.GameScreen, UIStateManager.CurrentMenu);
+		Assert.True(TestGame.Moon.transform.position.y > 0);
+		TestGame.Do("key Escape", "wait 6", "click BackToMain", "wait 1.5");
+		Assert.Equal(UIMenus.MainMenu, UIStateManager.CurrentMenu);
+		TestGame.NoExceptions();
+	}
+
+	[Fact]
+	public void Settings_SoundRemoveAdsRestoreAchievementsLinksAndBack()
+	{
+		TestGame.Start();
+		TestGame.Do("click OpenSettings", "wait 1.5", "click ToggleSoundOff");
+		SettingsMenu menu = TestGame.Menu<SettingsMenu>(UIMenus.Settings);
+		Assert.Equal(1, PlayerPrefs.GetInt("soundOn"));
+		Assert.Equal(0f, AudioListener.volume);
+		Assert.True(menu.soundButtonOn.activeSelf);
+		Assert.False(menu.soundButtonOff.activeSelf);
+		TestGame.Do("click ToggleSoundOn");
+		Assert.Equal(0, PlayerPrefs.GetInt("soundOn"));
+		Assert.Equal(1f, AudioListener.volume);
+		Assert.False(menu.soundButtonOn.activeSelf);
+
+		TestGame.Do("click RemoveAds", "wait 0.5");
+		Assert.False(Settings.Premium);
+		Assert.True(Settings.ShowAds);
+		menu.RestorePurchases();
+		Assert.Equal(1, IOSInAppPurchaseManager.restoresAsked);
+		TestGame.Do("click OpenAchievements", "click LinkToCALVAVEX", "click LinkToBatterie", "click LinkToBuySoundtrack");
+		string log = TestGame.Log.ToString();
+		Assert.Contains("Show Achievements - No Connection", log);
+		Assert.False(ScoresAndAchievements.IsConnected);
+		Assert.Contains("OpenURL: http://www.smgstudio.example/games", log);
+		Assert.Contains("OpenURL: https://soundcloud.com/example-artist", log);
+		Assert.Contains("OpenURL: http://soundtrack.example/listen/", log);
+		TestGame.Do("click BackToMain", "wait 1.5");
+		Assert.Equal(UIMenus.MainMenu, UIStateManager.CurrentMenu);
+		TestGame.NoExceptions();
+	}
+
+	[Fact]
+	public void Customisation_UnlocksByDistanceChoosesByClickAndKeysSavesThemesAndReturns()
+	{
+		TestGame.Start(new Dictionary<string, object> { { "tutorial", 1 }, { "totaldistance", 990f }, { "humbleBundle", 1 } });
+		Assert.Equal(LockState.Locked, CustomisationManager.GetLockState(Characters.Trucker));
+		TestRun.Climb(20);
+		TestGame.Do("click ToCustomiseCharacters", "wait 1.5", "click ToCustomiseTrails", "wait 1.5", "click ToCustomiseCharacters", "wait 1.5");
+		Assert.Equal(UIMenus.Characters, UIStateManager.CurrentMenu);
+		Assert.Equal(LockState.Unlockable, CustomisationManager.GetLockState(Characters.Trucker));
+		Assert.Equal(LockState.Unlockable, CustomisationManager.GetLockState(Themes.Humble));
+		Assert.Equal(33, TestGame.Menu<CharactersMenu>(UIMenus.Characters).GetComponentsInChildren<CharacterButton>(true).Length);
+		TestGame.Do("click TRUCKER");
+		Assert.Equal(LockState.Unlocked, CustomisationManager.GetLockState(Characters.Trucker));
+		Assert.Equal(Characters.Trucker, Settings.PlayerCharacter);
+		TestGame.Do("key LeftArrow", "key LeftArrow", "key LeftArrow", "key LeftArrow", "key LeftArrow", "key Return");
+		Assert.Equal(Characters.Normal, Settings.PlayerCharacter);
+
+		TestGame.Do("click ToCustomiseThemes", "wait 1.5", "click HUMBLE");
+		Assert.Equal(Themes.Humble, Settings.selectedTheme);
+		Assert.Equal("Themes/Humble/Moon", UIMoon.Instance.GetComponentsInChildren<SpriteRenderer>(true)[0].sprite.name);
+		Assert.Equal("Themes/Humble/Logo", TestGame.Menu<MainMenu>(UIMenus.MainMenu).GetComponentsInChildren<UITexture>(true).First().mainTexture.name);
+		TestGame.Do("click BackToGame", "wait 1.5");
+		Assert.Equal(UIMenus.EndLevelScreen, UIStateManager.CurrentMenu);
+
+		EngineHost.Quit();
+		TestGame.Restart();
+		Assert.Equal('2', PlayerPrefs.GetString("customise")[3 + (int)Characters.Trucker]);
+		Assert.Equal(LockState.Unlocked, CustomisationManager.GetLockState(Characters.Trucker));
+		Assert.Equal(LockState.Unlocked, CustomisationManager.GetLockState(Themes.Humble));
+		Assert.Equal(Characters.Normal, Settings.PlayerCharacter);
+		Assert.Equal(Themes.Humble, Settings.selectedTheme);
+		TestGame.Do("click ToCustomiseCharacters", "wait 1.5", "click BackToGame", "wait 1.5");
+		Assert.Equal(UIMenus.MainMenu, UIStateManager.CurrentMenu);
+		TestGame.NoExceptions();
+	}
+
+	[Fact]
+	public void PremiumAndAds_BannerSizesTheScreenAndAnOwnedRemoveAdsHidesIt()
+	{
+		TestGame.Start();
+		UISprite box = TestGame.Menu<MainMenu>(UIMenus.MainMenu).GetComponentsInChildren<UISprite>(true).First(s => s.name == "Screen Size Box");
+		Assert.Equal(0.1f, box.bottomAnchor.relative);
+		Assert.Contains("created, SMART_BANNER", TestGame.Log.ToString());
+
+		TestGame.Start(null, () => GoogleIAB.TestOwn(BillingHack.RemoveAdsSKU));
+		box = TestGame.Menu<MainMenu>(UIMenus.MainMenu).GetComponentsInChildren<UISprite>(true).First(s => s.name == "Screen Size Box");
+		Assert.True(Settings.Premium);
+		Assert.False(Settings.ShowAds);
+		Assert.Equal(0f, box.bottomAnchor.relative);
+		Assert.Equal(1, PlayerPrefs.GetInt("premium"));
+
+		EngineHost.Quit();
+		TestGame.ClearServices();
+		TestGame.Restart();
+		Assert.True(Settings.Premium);
+		Assert.DoesNotContain("created, SMART_BANNER", TestGame.Log.ToString());
+		TestGame.NoExceptions();
+	}
+
+	[Fact]
+	public void Audio_ScreenMusicEffectsFadesAndGlobalVolume()
+	{
+		TestGame.Start(NoTutorial);
+		Assert.True(Playing("MenuTrack"));
+		TestGame.Do("click StartLevel", "wait 1");
+		Assert.Equal("GameTrack", AudioController.GetCurrentMusic().audioID);
+		Assert.False(Playing("MenuTrack"));
+		Assert.True(Playing("IntroVoice"));
+		AudioSource game = AudioController.GetCurrentMusic().Source;
+		TestGame.Do("key Escape", "wait 0.75");
+		Assert.InRange(game.pitch, 0.2f, 0.99f);
+		TestGame.Do("wait 6");
+		Assert.Equal("ReplayTrack", AudioController.GetCurrentMusic().audioID);
+
+		AudioController.SetGlobalVolume(0);
+		Assert.Equal(0f, AudioController.GetCurrentMusic().Source.volume);
+		AudioController.Play("ui button");
+		Assert.False(Playing("ui button"));
+		AudioController.SetGlobalVolume(1);
+		AudioController.Play("ui button");
+		Assert.True(Playing("ui button"));
+		TestGame.NoExceptions();
+	}
+
+	[Fact]
+	public void PlayersScreen_JoinChangeHatModeCountdownStartAndBack()
+	{
+		string locks = ":c:1" + new string('0', 3) + "2" + new string('0', 27);
+		TestGame.Start(new Dictionary<string, object> { { "tutorial", 1 }, { "customise", locks } });
+		TestGame.Do("click StartMultiplayer", "wait 1.5");
+		Assert.Equal(UIMenus.Players, UIStateManager.CurrentMenu);
+		UILabel mode = TestGame.Menu<PlayersScreen>(UIMenus.Players).GetComponentsInChildren<UILabel>().First(l => l.name == "Game Mode");
+		Assert.Equal("TIME ATTACK", mode.text);
+		TestGame.Do("key G");
+		Assert.Equal("FIRST TO 100", mode.text);
+		TestGame.Do("key C", "wait 1", "key C");
+		Characters hat = Characters.Xmas2015SantaSki;
+		while (CustomisationManager.GetLockState(hat) == LockState.Locked) hat++;
+		Assert.Equal(hat, Settings.MultiplayerCharacters[1]);
+		TestGame.Do("keydown Q", "keydown C", "wait 2");
+		Assert.Equal(UIMenus.Players, UIStateManager.CurrentMenu);
+		TestGame.Do("wait 2");
+		Assert.Equal(UIMenus.GameScreen, UIStateManager.CurrentMenu);
+		Assert.Equal(2, LevelManager.Players);
+		Assert.Equal(GameMode.MPDistanceLimit, Settings.GameMode);
+		TestGame.Do("keyup Q", "keyup C");
+
+		TestGame.Start();
+		TestGame.Do("click StartMultiplayer", "wait 1.5", "click BackToMain", "wait 1.5");
+		Assert.Equal(UIMenus.MainMenu, UIStateManager.CurrentMenu);
+		TestGame.NoExceptions();
+	}
+
+	[Fact]
+	public void OtherVersionScreens_RanksDisplaySettingsAndPauseDialogWorkWhenCalled()
+	{
+		TestGame.Start(NoTutorial);
+		EndMultiplayerMenu.StoreScore(0, 500);
+		EndMultiplayerMenu.StoreScore(1, 1200);
+		EndMultiplayerMenu.StoreScore(2, 0);
+		EndMultiplayerMenu.StoreScore(3, 0);
+		LevelManager.SetConnectedPlayers(new[] { true, true, false, false });
+		UIStateManager.SwitchScreen(UIMenus.EndMultiplayer);
+		TestGame.Do("wait 1.5");
+		UILabel[] labels = TestGame.Menu<EndMultiplayerMenu>(UIMenus.EndMultiplayer).GetComponentsInChildren<UILabel>(true);
+		System.Func<string, string> text = n => labels.First(l => l.name == n).text;
+		Assert.Equal("2ND", text("Rank 1"));
+		Assert.Equal("1ST", text("Rank 2"));
+		Assert.Equal("50", text("Distance 1"));
+		Assert.Equal("120", text("Distance 2"));
+		TestGame.Do("wait 2", "key Q", "wait 1.5");
+		Assert.Equal(UIMenus.Players, UIStateManager.CurrentMenu);
+
+		UIStateManager.SwitchScreen(UIMenus.DisplaySettings);
+		TestGame.Do("wait 1.5");
+		DisplaySettingsMenu display = TestGame.Menu<DisplaySettingsMenu>(UIMenus.DisplaySettings);
+		UILabel[] resolutions = display.GetComponentsInChildren<UILabel>(true).Where(l => l.name == "Label").ToArray();
+		Assert.Equal(Screen.currentResolution.width + "x" + Screen.currentResolution.height, resolutions[0].text);
+		Assert.False(resolutions[1].transform.parent.gameObject.activeSelf);
+		bool full = Screen.fullScreen;
+		TestGame.Do("click ToggleFullscreen");
+		Assert.NotEqual(full, Screen.fullScreen);
+		display.SetResolution(resolutions[0].transform.parent.gameObject);
+		Assert.True(DisplaySettingsMenu.JustChangedResolution);
+		Assert.Null(EngineHost.LastLoadedLevel);
+		TestGame.Do("click BackToSettings", "wait 1.5");
+		Assert.Equal(UIMenus.Settings, UIStateManager.CurrentMenu);
+
+		TestGame.Start(NoTutorial);
+		PauseDialog pause = Object.FindObjectOfType(typeof(PauseDialog)) as PauseDialog;
+		TestGame.Do("click StartLevel", "wait 1");
+		TestGame.Moon.Pause(true);
+		pause.ShowDialog();
+		TestGame.Do("key LeftArrow", "key Return");
+		Assert.False(pause.dialog.gameObject.activeSelf);
+		Assert.False(TestGame.Moon.Paused);
+		pause.ShowDialog();
+		TestGame.Do("key Return", "wait 1.5");
+		Assert.Equal(UIMenus.MainMenu, UIStateManager.CurrentMenu);
+		TestGame.NoExceptions();
+	}
+
+	[Fact]
+	public void ServiceWrappers_PurchaseAnalyticsMessagesScoresAndSharingReachTheirStandIns()
+	{
+		TestGame.Start(null, () => PlayGameServices.TestSignIn(new List<GPGAchievementMetadata> { new GPGAchievementMetadata { achievementId = "a1", state = 2 } }, new List<GPGLeaderboardMetadata>()));
+		GoogleIAB.TestOwn(BillingHack.RemoveAdsSKU);
+		TestGame.Do("click OpenSettings", "wait 1.5", "click RemoveAds", "wait 0.5");
+		Assert.True(Settings.Premium);
+		bool consumed = false;
+		CALVAVEX_IAP.ConsumeProduct(BillingHack.RemoveAdsSKU, ok => consumed = ok);
+		Assert.True(consumed);
+
+		CALVAVEX_Analytics.LogEvent("run", false, "DISTANCE", 12, "MODE", "hold");
+		Assert.Equal("logEvent: run {DISTANCE=12, MODE=hold}", FlurryAnalytics.logged.Last());
+
+		bool? answer = null;
+		CALVAVEX_Messages.ShowDialogue("Quit?", "Sure?", "Yes", "No", yes => answer = yes);
+		EtceteraAndroid.PressAlertButton("Yes");
+		Assert.True(answer);
+		Assert.Equal("showAlert: Quit? | Sure? | Yes | No", EtceteraAndroid.asked.Last());
+
+		Assert.True(ScoresAndAchievements.IsConnected);
+		CALVAVEX_ScoresAndAchievements.RevealAchievement("a1");
+		CALVAVEX_ScoresAndAchievements.UnlockAchievement("a1");
+		Assert.Equal(new[] { "a1" }, PlayGameServices.revealedAchievements);
+		Assert.Equal(new[] { "a1" }, PlayGameServices.unlockedAchievements);
+		Assert.True(CALVAVEX_ScoresAndAchievements.ShowAchievements());
+
+		Texture2D image = new Texture2D(4, 4);
+		CALVAVEX_Sharing.ShareViaEmail("a@b.c", "Score", "I scored", image);
+		Assert.StartsWith("showEmailComposer: a@b.c | Score | I scored", EtceteraAndroid.asked.Last());
+		TestGame.NoExceptions();
+	}
+
+	[Fact]
+	public void SceneParts_BackgroundScrollsEdgeColoursBarsAndBannerLink()
+	{
+		TestGame.Start(NoTutorial);
+		Material bg = Find<MeshRenderer>("Background").material;
+		TestGame.Do("click GotoLink");
+		Assert.Contains("OpenURL: https://twitter.com/examplemaker", TestGame.Log.ToString());
+		TestGame.Do("click StartLevel");
+		TestRun.Until(() => TestGame.Moon.transform.position.y > 40, 8);
+		Assert.True(bg.mainTextureOffset.y > 0);
+		Material edge = (Material)typeof(LevelEdge).GetField("m", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(LevelEdge.Instance);
+		Assert.Equal(new Color(1f, 0.2f, 0.6f, 1f), edge.color);
+		TestGame.Do("key Escape", "wait 6");
+		float height = ScoreManager.Distance;
+		Assert.True(LevelManager.Instance.lastDistance.gameObject.activeSelf);
+		Assert.Equal(height, LevelManager.Instance.lastDistance.transform.localPosition.y, 1);
+		Assert.Equal(height, LevelManager.Instance.bestDistance.transform.localPosition.y, 1);
+		TestGame.NoExceptions();
+	}
+}
