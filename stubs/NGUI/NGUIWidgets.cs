@@ -56,10 +56,11 @@ public class UIWidget : UIRect
 
 	public AspectRatioSource keepAspectRatio = AspectRatioSource.Free;
 
+	[SerializeField]
 	private Color mColor = Color.white;
-	private int mWidth = 100;
-	private int mHeight = 100;
-	private float mAspectRatio = 1f;
+	public int width = 100;
+	public int height = 100;
+	public float aspectRatio = 1f;
 
 	public Color color
 	{
@@ -76,24 +77,6 @@ public class UIWidget : UIRect
 			c.a = value;
 			mColor = c;
 		}
-	}
-
-	public int width
-	{
-		get { return mWidth; }
-		set { mWidth = value; }
-	}
-
-	public int height
-	{
-		get { return mHeight; }
-		set { mHeight = value; }
-	}
-
-	public float aspectRatio
-	{
-		get { return mAspectRatio; }
-		set { mAspectRatio = value; }
 	}
 }
 

@@ -49,7 +49,7 @@ namespace UnityEngine
 		internal static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 		private const int MouseBase = -1000;
 
-		public static Vector3 mousePosition { get; internal set; }
+		public static Vector3 mousePosition { get { return Vector3.zero; } }
 
 		public static int touchCount { get { return 0; } }
 		public static Touch[] touches { get { return new Touch[0]; } }
@@ -116,7 +116,6 @@ namespace UnityEngine
 			frameDown.Clear();
 			frameUp.Clear();
 			axes.Clear();
-			mousePosition = Vector3.zero;
 		}
 	}
 
