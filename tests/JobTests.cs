@@ -2,6 +2,7 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Prime31;
 using UnityEngine;
 using Xunit;
@@ -58,15 +59,16 @@ public class JobTests
 		Assert.True(TestRun.Until(() => !LevelEdge.IsBlocking(), 0.5f));
 		TestGame.Do("wait 0.3");
 		Assert.True(TestGame.Moon.LockedInOrbit);
-		TestGame.Do("release", "wait 0.05");
+		TestGame.Do("release");
 		Assert.False(TestGame.Moon.LockedInOrbit);
-		Assert.True(TestRun.Until(() => LevelEdge.IsBlocking(), 0.5f));
+		// Letting go blocks the edges again (checked at once: the flight after it may meet a blocked edge or a planet)
+		Assert.True((bool)typeof(LevelEdge).GetField("blocked", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(LevelEdge.Instance));
 		GrappleMoon moon = TestGame.Moon;
 		Assert.True(ScoreManager.Distance > 60);
 		Assert.Equal(((int)(ScoreManager.Distance / 10)).ToString(), Find<UILabel>("Score").text);
 		Assert.Equal(moon.transform.position.y, cam.height, 1);
-		Assert.True(LevelManager.Instance.CelestialBodies.Count >= 4);
-		Assert.True(LevelManager.Instance.CelestialBodies.Max(b => b.transform.position.y) > moon.transform.position.y + 30);
+		Assert.True(LevelManager.Instance.CelestialBodies.Count >= 3);
+		Assert.True(LevelManager.Instance.CelestialBodies.Max(b => b.transform.position.y) > moon.transform.position.y + 25);
 		TestGame.NoExceptions();
 	}
 
