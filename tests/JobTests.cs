@@ -156,8 +156,20 @@ public class JobTests
 		TestGame.Do("click Replay", "wait 1");
 		Assert.Equal(UIMenus.GameScreen, UIStateManager.CurrentMenu);
 		Assert.True(TestGame.Moon.transform.position.y > 0);
+		// The 40th death asks again: any answer but Remind stops the prompts
+		Settings.TotalDeaths = 38;
+		TestGame.Do("key Escape", "wait 6");
+		EtceteraAndroidManager.askForReviewWillOpenMarketEvent();
+		Assert.Equal(10000, Settings.RateCount);
+
+		// A tap on the lower half (ReplayHack): the bar's tween ends in a new run that takes input
+		TestGame.Do("tap", "wait 2");
+		Assert.Equal(UIMenus.GameScreen, UIStateManager.CurrentMenu);
+		Assert.True(UICamera.list[0].useMouse);
+		Assert.True(TestGame.Moon.transform.position.y > 0);
 		TestGame.Do("key Escape", "wait 6", "click BackToMain", "wait 1.5");
 		Assert.Equal(UIMenus.MainMenu, UIStateManager.CurrentMenu);
+		Assert.True(UIMoon.Instance.gameObject.activeSelf);
 		TestGame.NoExceptions();
 	}
 
@@ -196,21 +208,29 @@ public class JobTests
 	[Fact]
 	public void Customisation_UnlocksByDistanceChoosesByClickAndKeysSavesThemesAndReturns()
 	{
-		TestGame.Start(new Dictionary<string, object> { { "tutorial", 1 }, { "totaldistance", 990f }, { "humbleBundle", 1 } });
-		Assert.Equal(LockState.Locked, CustomisationManager.GetLockState(Characters.Trucker));
-		TestRun.Climb(20);
-		TestGame.Do("click ToCustomiseCharacters", "wait 1.5", "click ToCustomiseTrails", "wait 1.5", "click ToCustomiseCharacters", "wait 1.5");
-		Assert.Equal(UIMenus.Characters, UIStateManager.CurrentMenu);
+		// Saved records: best 110, total 140 (Trucker needs 100, Arrow 150)
+		TestGame.Start(new Dictionary<string, object> { { "tutorial", 1 }, { "distance", 1100f }, { "totaldistance", 1400f }, { "humbleBundle", 1 } });
+		Assert.True(LevelManager.Instance.bestDistance.gameObject.activeSelf);
+		Assert.Equal(1100f, LevelManager.Instance.bestDistance.transform.localPosition.y);
 		Assert.Equal(LockState.Unlockable, CustomisationManager.GetLockState(Characters.Trucker));
-		Assert.Equal(LockState.Unlockable, CustomisationManager.GetLockState(Themes.Humble));
-		Assert.Equal(33, TestGame.Menu<CharactersMenu>(UIMenus.Characters).GetComponentsInChildren<CharacterButton>(true).Length);
+		Assert.Equal(LockState.Locked, CustomisationManager.GetLockState(Characters.Arrow));
+		TestRun.Climb(110);
+		TestGame.Do("click ToCustomiseCharacters", "wait 1.5");
+		Assert.Equal(UIMenus.Characters, UIStateManager.CurrentMenu);
+		CharacterButton[] buttons = TestGame.Menu<CharactersMenu>(UIMenus.Characters).GetComponentsInChildren<CharacterButton>(true);
+		Assert.Equal(33, buttons.Length);
+		Assert.Equal("150", buttons.First(b => b.myCharacter == Characters.Arrow).buttonObject.requirement.text);
 		TestGame.Do("click TRUCKER");
 		Assert.Equal(LockState.Unlocked, CustomisationManager.GetLockState(Characters.Trucker));
 		Assert.Equal(Characters.Trucker, Settings.PlayerCharacter);
 		TestGame.Do("key LeftArrow", "key LeftArrow", "key LeftArrow", "key LeftArrow", "key LeftArrow", "key Return");
 		Assert.Equal(Characters.Normal, Settings.PlayerCharacter);
 
-		TestGame.Do("click ToCustomiseThemes", "wait 1.5", "click HUMBLE");
+		// Leaving the characters screen checks the unlocks again: the run's distance reached Arrow
+		TestGame.Do("click ToCustomiseThemes", "wait 1.5");
+		Assert.Equal(LockState.Unlockable, CustomisationManager.GetLockState(Characters.Arrow));
+		Assert.Equal(LockState.Unlockable, CustomisationManager.GetLockState(Themes.Humble));
+		TestGame.Do("click HUMBLE");
 		Assert.Equal(Themes.Humble, Settings.selectedTheme);
 		Assert.Equal("Themes/Humble/Moon", UIMoon.Instance.GetComponentsInChildren<SpriteRenderer>(true)[0].sprite.name);
 		Assert.Equal("Themes/Humble/Logo", TestGame.Menu<MainMenu>(UIMenus.MainMenu).GetComponentsInChildren<UITexture>(true).First().mainTexture.name);
@@ -224,7 +244,7 @@ public class JobTests
 		Assert.Equal(LockState.Unlocked, CustomisationManager.GetLockState(Themes.Humble));
 		Assert.Equal(Characters.Normal, Settings.PlayerCharacter);
 		Assert.Equal(Themes.Humble, Settings.selectedTheme);
-		TestGame.Do("click ToCustomiseCharacters", "wait 1.5", "click BackToGame", "wait 1.5");
+		TestGame.Do("click ToCustomiseCharacters", "wait 1.5", "click ToCustomiseTrails", "wait 1.5", "click ToCustomiseCharacters", "wait 1.5", "click BackToGame", "wait 1.5");
 		Assert.Equal(UIMenus.MainMenu, UIStateManager.CurrentMenu);
 		TestGame.NoExceptions();
 	}

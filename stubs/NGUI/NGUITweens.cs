@@ -1,19 +1,43 @@
 // Stand-in for NGUI (Tasharen's UI toolkit): tweens and the frame-rate counter.
-// A tween does not animate: ResetToBeginning puts its target at `from`, PlayForward at `to`.
+// A tween plays once PlayForward is called: it moves its target from `from` to `to` over its duration,
+// then runs its onFinished handlers. ResetToBeginning puts the target back at `from`.
+using System.Collections.Generic;
 using UnityEngine;
 
 public abstract class UITweener : MonoBehaviour
 {
-	protected abstract void Apply(bool atEnd);
+	public float duration = 1f;
+	public List<EventDelegate> onFinished = new List<EventDelegate>();
+
+	private float factor;
+	private bool playing;
+
+	protected abstract void Apply(float factor);
 
 	public void ResetToBeginning()
 	{
-		Apply(false);
+		factor = 0f;
+		Apply(factor);
 	}
 
 	public void PlayForward()
 	{
-		Apply(true);
+		playing = true;
+	}
+
+	void Update()
+	{
+		if (!playing)
+		{
+			return;
+		}
+		factor = duration > 0f ? Mathf.Clamp01(factor + Time.deltaTime / duration) : 1f;
+		Apply(factor);
+		if (factor >= 1f)
+		{
+			playing = false;
+			EventDelegate.Execute(onFinished);
+		}
 	}
 }
 
@@ -22,12 +46,12 @@ public class TweenAlpha : UITweener
 	public float from = 1f;
 	public float to = 1f;
 
-	protected override void Apply(bool atEnd)
+	protected override void Apply(float factor)
 	{
 		UIRect rect = GetComponent<UIRect>();
 		if (rect != null)
 		{
-			rect.alpha = atEnd ? to : from;
+			rect.alpha = Mathf.Lerp(from, to, factor);
 		}
 	}
 }
@@ -37,9 +61,9 @@ public class TweenScale : UITweener
 	public Vector3 from = Vector3.one;
 	public Vector3 to = Vector3.one;
 
-	protected override void Apply(bool atEnd)
+	protected override void Apply(float factor)
 	{
-		transform.localScale = atEnd ? to : from;
+		transform.localScale = Vector3.Lerp(from, to, factor);
 	}
 }
 

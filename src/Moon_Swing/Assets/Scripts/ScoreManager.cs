@@ -15,6 +15,7 @@ public class ScoreManager : MonoSingleton<ScoreManager>
 	protected override void Awake()
 	{
 		base.Awake();
+		Reset();
 		Instance = this;
 	}
 

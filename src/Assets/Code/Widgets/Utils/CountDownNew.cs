@@ -23,8 +23,7 @@ public class HighscoreBar : BaseEntity
         startHeight.y = targetHeight.y = height;
         transform.localPosition = startHeight;
 		
-        if (height <= 0f)
-            gameObject.SetActive(false);
+        gameObject.SetActive(height > 0f);
     }
 	
     private void Update()
