@@ -1,6 +1,6 @@
 // Stand-in for NGUI (Tasharen's UI toolkit): the UI camera, buttons and their event delegates.
-// A button runs its onClick handlers when sent "OnClick" (as NGUI's UICamera does on a tap)
-// and keeps the colour state it is put in; nothing is drawn.
+// A button runs its onClick handlers when sent "OnClick" (as NGUI's UICamera does on a tap);
+// nothing is drawn.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -76,15 +76,10 @@ public class UIButtonColor : MonoBehaviour
 	{
 		Normal,
 		Hover,
-		Pressed,
-		Disabled,
 	}
-
-	protected State mState = State.Normal;
 
 	public void SetState(State state, bool immediate)
 	{
-		mState = state;
 	}
 }
 

@@ -1,4 +1,4 @@
-// Stand-in for NGUI (Tasharen's UI toolkit): tweens and the frame-rate counter.
+// Stand-in for NGUI (Tasharen's UI toolkit): tweens, and the frame-rate counter's field (no frames are drawn to count).
 // A tween plays once PlayForward is called: it moves its target from `from` to `to` over its duration,
 // then runs its onFinished handlers. ResetToBeginning puts the target back at `from`.
 using System.Collections.Generic;
@@ -70,19 +70,4 @@ public class TweenScale : UITweener
 public class NGUIfps : MonoBehaviour
 {
 	public static float FPS;
-
-	private int frames;
-	private float since;
-
-	void Update()
-	{
-		frames++;
-		float now = Time.realtimeSinceStartup;
-		if (now - since >= 0.5f)
-		{
-			FPS = frames / (now - since);
-			frames = 0;
-			since = now;
-		}
-	}
 }

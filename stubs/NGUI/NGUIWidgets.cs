@@ -51,7 +51,6 @@ public class UIWidget : UIRect
 	{
 		Free,
 		BasedOnWidth,
-		BasedOnHeight,
 	}
 
 	public AspectRatioSource keepAspectRatio = AspectRatioSource.Free;

@@ -1,6 +1,6 @@
 // Stand-in for Prime31's Etcetera plug-in for Android (native alerts, review prompt, share
 // intent, e-mail composer, saving to the gallery): nothing native opens. Each call is logged
-// and recorded in EtceteraAndroid.asked; a test or the host answers an alert with PressAlertButton.
+// and recorded in EtceteraAndroid.asked; only a test answers an alert, with PressAlertButton.
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -39,24 +39,19 @@ public class GoogleMobileAdBanner
 {
 	public readonly int id;
 
-	public bool visible { get; private set; }
-
 	public GoogleMobileAdBanner(int id)
 	{
 		this.id = id;
-		visible = true;
 	}
 
 	public void Show()
 	{
 		Debug.Log("AdMob (stand-in): show banner " + id);
-		visible = true;
 	}
 
 	public void Hide()
 	{
 		Debug.Log("AdMob (stand-in): hide banner " + id);
-		visible = false;
 	}
 }
 

@@ -160,7 +160,7 @@ namespace UnityEngine
 		}
 	}
 
-	// There is no network: a request is done at once, with an error and no text.
+	// There is no network: a request is done at once, with no text.
 	public sealed class WWW
 	{
 		public WWW(string url)
@@ -169,7 +169,6 @@ namespace UnityEngine
 		}
 
 		public bool isDone { get { return true; } }
-		public string error { get { return "No network in this port"; } }
 		public string text { get { return ""; } }
 	}
 }

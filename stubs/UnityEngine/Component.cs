@@ -20,14 +20,8 @@ namespace UnityEngine
 		}
 
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
-		public Collider collider { get { return GetComponent<Collider>(); } }
 		public Camera camera { get { return GetComponent<Camera>(); } }
 		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
-
-		public Component GetComponent(Type type)
-		{
-			return owner.GetComponent(type);
-		}
 
 		public T GetComponent<T>()
 		{

@@ -19,7 +19,7 @@ namespace UnityEngine
 		private static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
 		private static readonly List<Component> pending = new List<Component>();
 		private static readonly List<Coroutine> coroutines = new List<Coroutine>();
-		private static readonly List<KeyValuePair<Object, float>> destroyQueue = new List<KeyValuePair<Object, float>>();
+		private static readonly List<Object> destroyQueue = new List<Object>();
 		private static readonly Dictionary<KeyValuePair<Type, string>, MethodInfo> magic = new Dictionary<KeyValuePair<Type, string>, MethodInfo>();
 		private static bool sceneMode;
 		private static double fixedAccumulator;
@@ -30,7 +30,7 @@ namespace UnityEngine
 
 		public static bool QuitRequested { get; internal set; }
 
-		// The level asked for by Application.LoadLevel (null if none); the host decides what to do with it.
+		// The level last asked for by Application.LoadLevel (null if none): there is one scene, and nothing loads another.
 		public static string LastLoadedLevel { get; internal set; }
 
 		public static IEnumerable<GameObject> SceneObjects { get { return objects.FindAll(o => !o.destroyed); } }
@@ -166,11 +166,6 @@ namespace UnityEngine
 		public static void SetKey(KeyCode key, bool down)
 		{
 			Input.SetKey(key, down);
-		}
-
-		public static void SetAxis(string name, float value)
-		{
-			Input.axes[name] = value;
 		}
 
 		// ---- objects and their lifecycle ----
@@ -442,28 +437,24 @@ namespace UnityEngine
 
 		// ---- destroying ----
 
-		internal static void ScheduleDestroy(Object obj, float delay)
+		// Destroyed at the end of the frame, as Unity does
+		internal static void ScheduleDestroy(Object obj)
 		{
 			if (obj != null)
 			{
-				destroyQueue.Add(new KeyValuePair<Object, float>(obj, Time.time + delay));
+				destroyQueue.Add(obj);
 			}
 		}
 
 		private static void ProcessDestroys()
 		{
-			float now = Time.time + 1e-5f;
-			for (int pass = 0; pass < 100; pass++)
+			for (int pass = 0; pass < 100 && destroyQueue.Count > 0; pass++)
 			{
-				List<KeyValuePair<Object, float>> due = destroyQueue.FindAll(p => p.Value <= now);
-				if (due.Count == 0)
+				Object[] due = destroyQueue.ToArray();
+				destroyQueue.Clear();
+				foreach (Object obj in due)
 				{
-					return;
-				}
-				destroyQueue.RemoveAll(p => p.Value <= now);
-				foreach (KeyValuePair<Object, float> p in due)
-				{
-					DestroyNow(p.Key);
+					DestroyNow(obj);
 				}
 			}
 		}
@@ -537,7 +528,7 @@ namespace UnityEngine
 
 		// ---- Instantiate ----
 
-		internal static Object Clone(Object original, bool placed, Vector3 position, Quaternion rotation)
+		internal static Object Clone(Object original)
 		{
 			if (original == null)
 			{
@@ -562,8 +553,8 @@ namespace UnityEngine
 				CopyFields(p.Key, p.Value, map, 0);
 			}
 			root.name = source.name + "(Clone)";
-			root.transform.localPos = placed ? position : source.transform.position;
-			root.transform.localRot = placed ? rotation : source.transform.rotation;
+			root.transform.localPos = source.transform.position;
+			root.transform.localRot = source.transform.rotation;
 			foreach (KeyValuePair<Component, Component> p in pairs)
 			{
 				Wake(p.Value);

@@ -46,7 +46,6 @@ namespace UnityEngine
 		private static readonly HashSet<int> frameHeld = new HashSet<int>();
 		private static readonly HashSet<int> frameDown = new HashSet<int>();
 		private static readonly HashSet<int> frameUp = new HashSet<int>();
-		internal static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 		private const int MouseBase = -1000;
 
 		public static Vector3 mousePosition { get { return Vector3.zero; } }
@@ -59,10 +58,10 @@ namespace UnityEngine
 			return new string[0];
 		}
 
+		// No controller stick or scroll wheel here: every axis rests at 0
 		public static float GetAxis(string axisName)
 		{
-			float v;
-			return axes.TryGetValue(axisName, out v) ? v : 0f;
+			return 0f;
 		}
 
 		public static bool GetKey(KeyCode key) { return frameHeld.Contains((int)key); }
@@ -115,7 +114,6 @@ namespace UnityEngine
 			frameHeld.Clear();
 			frameDown.Clear();
 			frameUp.Clear();
-			axes.Clear();
 		}
 	}
 

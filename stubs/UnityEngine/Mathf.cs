@@ -101,11 +101,6 @@ namespace UnityEngine
 			return m;
 		}
 
-		public static implicit operator int(LayerMask mask)
-		{
-			return mask.value;
-		}
-
 		public static string LayerToName(int layer)
 		{
 			return layer >= 0 && layer < builtinNames.Length ? builtinNames[layer] : "";

@@ -60,27 +60,17 @@ namespace UnityEngine
 
 		public static Object Instantiate(Object original)
 		{
-			return EngineHost.Clone(original, false, Vector3.zero, Quaternion.identity);
-		}
-
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-		{
-			return EngineHost.Clone(original, true, position, rotation);
+			return EngineHost.Clone(original);
 		}
 
 		public static void Destroy(Object obj)
 		{
-			EngineHost.ScheduleDestroy(obj, 0f);
-		}
-
-		public static void Destroy(Object obj, float t)
-		{
-			EngineHost.ScheduleDestroy(obj, t);
+			EngineHost.ScheduleDestroy(obj);
 		}
 
 		public static void DestroyObject(Object obj)
 		{
-			EngineHost.ScheduleDestroy(obj, 0f);
+			EngineHost.ScheduleDestroy(obj);
 		}
 
 		public static Object FindObjectOfType(Type type)

@@ -263,25 +263,6 @@ namespace UnityEngine
 		public Vector3[] vertices = new Vector3[0];
 		public int[] triangles = new int[0];
 
-		public Bounds bounds
-		{
-			get
-			{
-				if (vertices.Length == 0)
-				{
-					return new Bounds(Vector3.zero, Vector3.zero);
-				}
-				Vector3 min = vertices[0];
-				Vector3 max = vertices[0];
-				foreach (Vector3 v in vertices)
-				{
-					min = Vector3.Min(min, v);
-					max = Vector3.Max(max, v);
-				}
-				return new Bounds((min + max) * 0.5f, max - min);
-			}
-		}
-
 		public void Clear()
 		{
 			vertices = new Vector3[0];
@@ -345,21 +326,6 @@ namespace UnityEngine
 				instanced = false;
 			}
 		}
-
-		// From the mesh of this object's MeshFilter, else a unit box at the transform.
-		public Bounds bounds
-		{
-			get
-			{
-				MeshFilter filter = GetComponent<MeshFilter>();
-				if (filter != null)
-				{
-					Bounds b = filter.mesh.bounds;
-					return new Bounds(transform.position + b.center, b.size);
-				}
-				return new Bounds(transform.position, Vector3.one);
-			}
-		}
 	}
 
 	public class MeshRenderer : Renderer
@@ -401,7 +367,7 @@ namespace UnityEngine
 			}
 		}
 
-		public new Bounds bounds
+		public Bounds bounds
 		{
 			get
 			{

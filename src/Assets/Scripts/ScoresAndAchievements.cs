@@ -5,7 +5,7 @@ public static class ScoresAndAchievements
 {
 	public static bool IsConnected
 	{
-		get { return CALVAVEX_ScoresAndAchievements.IsInitialised && CALVAVEX_ScoresAndAchievements.IsConnected(); }
+		get { return CALVAVEX_ScoresAndAchievements.IsConnected(); }
 	}
 
 	public static void Init ()

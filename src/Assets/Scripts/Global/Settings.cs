@@ -9,7 +9,6 @@ public static class Settings
 	public static bool HoldMode = true;
 	public static bool PlanetsGrow = true;
 	public static bool SpeedsUp;
-	public static bool ShortTrailMode;
 	public static bool HumbleBundle;
 	public static int RateCount;
 	public static int TotalDeaths;
@@ -32,7 +31,6 @@ public static class Settings
 		HoldMode = PlayerPrefs.GetInt("holdMode", 1) == 1;
 		PlanetsGrow = PlayerPrefs.GetInt("planetsGrow", 1) == 1;
 		SpeedsUp = PlayerPrefs.GetInt("speedsUp", 0) == 1;
-		ShortTrailMode = PlayerPrefs.GetInt("shortTrailMode", 0) == 1;
 		HumbleBundle = PlayerPrefs.GetInt("humbleBundle", 0) == 1;
 		RateCount = PlayerPrefs.GetInt("rateCount", 0);
 		TotalDeaths = PlayerPrefs.GetInt("totalDeaths", 0);
@@ -54,7 +52,6 @@ public static class Settings
 		PlayerPrefs.SetInt("holdMode", HoldMode ? 1 : 0);
 		PlayerPrefs.SetInt("planetsGrow", PlanetsGrow ? 1 : 0);
 		PlayerPrefs.SetInt("speedsUp", SpeedsUp ? 1 : 0);
-		PlayerPrefs.SetInt("shortTrailMode", ShortTrailMode ? 1 : 0);
 		PlayerPrefs.SetInt("humbleBundle", HumbleBundle ? 1 : 0);
 		PlayerPrefs.SetInt("rateCount", RateCount);
 		PlayerPrefs.SetInt("totalDeaths", TotalDeaths);

@@ -2,66 +2,49 @@ using UnityEngine;
 
 public class CelestialBody : BaseEntity
 {
-	public static float Radius = 0.5f;
-	public static float RotationScale { get; set; }
+    public static float Radius = 0.5f;
+    public static float RotationScale { get; set; }
 
-	[HideInInspector]
-	public bool canBeGrappled;
-	[HideInInspector]
-	public float rotation;
-	public bool IsSpecial;
-	[HideInInspector]
-	public int grappleCount;
-	[HideInInspector]
-	public int index;
+    [HideInInspector]
+    public bool canBeGrappled;
+    [HideInInspector]
+    public float rotation;
 
-	public float Size { get; private set; }
+    public float Size { get; private set; }
 
-	private bool drained;
+    // Taken from the pool: a fresh planet
+    private void OnEnable()
+    {
+        canBeGrappled = true;
+        ResetRotation();
+    }
 
-	public static void SetRotationScale (float scale)
-	{
-		RotationScale = scale;
-	}
+    private void Update()
+    {
+        transform.rotation = transform.rotation * Quaternion.Euler(0f, 0f, rotation * RotationScale * Mathf.Rad2Deg * Time.deltaTime);
+    }
 
-	// Taken from the pool: a fresh planet
-	private void OnEnable ()
-	{
-		canBeGrappled = true;
-		drained = false;
-		grappleCount = 0;
-		ResetRotation ();
-	}
+    public void SetSize(float size)
+    {
+        Size = size;
+        transform.localScale = Vector3.one * size;
+    }
 
-	private void Update ()
-	{
-		transform.rotation = transform.rotation * Quaternion.Euler(0f, 0f, rotation * RotationScale * Mathf.Rad2Deg * Time.deltaTime);
-	}
+    public void ResetRotation()
+    {
+        rotation = 0f;
+        transform.rotation = Quaternion.identity;
+    }
 
-	public void SetSize (float size)
-	{
-		Size = size;
-		transform.localScale = Vector3.one * size;
-	}
+    // The planet's colour: the moon that grapples it turns it white, so it gives its colour once
+    public Color DrainColor()
+    {
+        return renderer.color;
+    }
 
-	public void ResetRotation ()
-	{
-		rotation = 0f;
-		transform.rotation = Quaternion.identity;
-	}
-
-	// The planet gives its colour to the first moon that grapples it, and white after that
-	public Color DrainColor ()
-	{
-		grappleCount++;
-		Color color = drained ? Color.white : renderer.color;
-		drained = true;
-		return color;
-	}
-
-	// The moon has let go: the drained planet can be grappled again
-	public void StopDrain ()
-	{
-		canBeGrappled = true;
-	}
+    // The moon has let go: the drained planet can be grappled again
+    public void StopDrain()
+    {
+        canBeGrappled = true;
+    }
 }

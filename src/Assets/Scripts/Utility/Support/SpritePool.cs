@@ -5,7 +5,6 @@ using UnityEngine;
 public class SpritePool : MonoBehaviour
 {
 	public BaseEntity prefab;
-	public Sprite[] sprites;
 
 	private List<BaseEntity> pool = new List<BaseEntity>();
 
@@ -21,13 +20,6 @@ public class SpritePool : MonoBehaviour
 		entity.transform.parent = parent;
 		entity.transform.position = position;
 		entity.gameObject.SetActive(true);
-		return entity;
-	}
-
-	public BaseEntity GetFromPool (Vector3 position, int spriteIndex, Transform parent)
-	{
-		BaseEntity entity = GetFromPool(position, parent);
-		entity.renderer.sprite = sprites[spriteIndex];
 		return entity;
 	}
 
