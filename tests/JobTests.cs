@@ -312,9 +312,15 @@ public class JobTests
 		Characters hat = Characters.Xmas2015SantaSki;
 		while (CustomisationManager.GetLockState(hat) == LockState.Locked) hat++;
 		Assert.Equal(hat, Settings.MultiplayerCharacters[1]);
-		TestGame.Do("keydown Q", "keydown C", "wait 2");
+		// Both hold: the trails fill in half a second, then a 3-second countdown; one letting go stops it
+		UILabel timer = TestGame.Menu<PlayersScreen>(UIMenus.Players).GetComponentsInChildren<UILabel>().First(l => l.name == "Timer");
+		TestGame.Do("keydown Q", "keydown C", "wait 0.6");
+		Assert.True(timer.enabled);
+		Assert.Equal("3", timer.text);
+		TestGame.Do("keyup C", "wait 4");
 		Assert.Equal(UIMenus.Players, UIStateManager.CurrentMenu);
-		TestGame.Do("wait 2");
+		Assert.False(timer.enabled);
+		TestGame.Do("keydown C", "wait 4");
 		Assert.Equal(UIMenus.GameScreen, UIStateManager.CurrentMenu);
 		Assert.Equal(2, LevelManager.Players);
 		Assert.Equal(GameMode.MPDistanceLimit, Settings.GameMode);
@@ -329,20 +335,21 @@ public class JobTests
 	[Fact]
 	public void OtherVersionScreens_RanksDisplaySettingsAndPauseDialogWorkWhenCalled()
 	{
+		// Ranks: ties share one, a player without a score gets none
 		TestGame.Start(NoTutorial);
-		EndMultiplayerMenu.StoreScore(0, 500);
-		EndMultiplayerMenu.StoreScore(1, 1200);
-		EndMultiplayerMenu.StoreScore(2, 0);
-		EndMultiplayerMenu.StoreScore(3, 0);
-		LevelManager.SetConnectedPlayers(new[] { true, true, false, false });
+		float[] distances = { 300, 900, 300, 5 };
+		for (int i = 0; i < 4; i++)
+		{
+			EndMultiplayerMenu.StoreScore(i, distances[i]);
+		}
+		LevelManager.SetConnectedPlayers(new[] { true, true, true, true });
 		UIStateManager.SwitchScreen(UIMenus.EndMultiplayer);
 		TestGame.Do("wait 1.5");
 		UILabel[] labels = TestGame.Menu<EndMultiplayerMenu>(UIMenus.EndMultiplayer).GetComponentsInChildren<UILabel>(true);
 		System.Func<string, string> text = n => labels.First(l => l.name == n).text;
-		Assert.Equal("2ND", text("Rank 1"));
-		Assert.Equal("1ST", text("Rank 2"));
-		Assert.Equal("50", text("Distance 1"));
-		Assert.Equal("120", text("Distance 2"));
+		Assert.Equal(new[] { "2ND", "1ST", "2ND", string.Empty }, new[] { text("Rank 1"), text("Rank 2"), text("Rank 3"), text("Rank 4") });
+		Assert.Equal(new[] { "30", "90", "30", string.Empty }, new[] { text("Distance 1"), text("Distance 2"), text("Distance 3"), text("Distance 4") });
+		Assert.Equal(4, LevelManager.Players);
 		TestGame.Do("wait 2", "key Q", "wait 1.5");
 		Assert.Equal(UIMenus.Players, UIStateManager.CurrentMenu);
 
@@ -415,7 +422,11 @@ public class JobTests
 		Material bg = Find<MeshRenderer>("Background").material;
 		TestGame.Do("click GotoLink");
 		Assert.Contains("OpenURL: https://twitter.com/examplemaker", TestGame.Log.ToString());
-		TestGame.Do("click StartLevel");
+		// The menu moon's trails take the theme's colours: each new colour at once (blend 0)
+		Assert.Equal(new Color(0.196f, 0.796f, 0.992f, 1f), UIMoon.Instance.GetComponentInChildren<TrailManager>().trails[0].material.color);
+		UILabel hint = Find<UILabel>("Hint");
+		TestGame.Do("click StartLevel", "wait 1.5");
+		Assert.Equal(1f, hint.alpha);
 		TestRun.Until(() => TestGame.Moon.transform.position.y > 40, 8);
 		Assert.True(bg.mainTextureOffset.y > 0);
 		Material edge = (Material)typeof(LevelEdge).GetField("m", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(LevelEdge.Instance);
@@ -425,6 +436,14 @@ public class JobTests
 		Assert.True(LevelManager.Instance.lastDistance.gameObject.activeSelf);
 		Assert.Equal(height, LevelManager.Instance.lastDistance.transform.localPosition.y, 1);
 		Assert.Equal(height, LevelManager.Instance.bestDistance.transform.localPosition.y, 1);
+		// The hint faded out 3 s after the game screen opened
+		Assert.Equal(0f, hint.alpha);
 		TestGame.NoExceptions();
+
+		// DisplayVersion writes the version, with PREMIUM for a premium game, as the scene loads (then removes itself)
+		EngineHost.Quit();
+		Settings.Premium = true;
+		Scene.Load(TestGame.Data);
+		Assert.Equal("v1\nPREMIUM", Find<UILabel>("Version").text);
 	}
 }

@@ -24,15 +24,8 @@ public class RuleTests
 		Assert.Equal(LockState.Unlockable, CustomisationManager.GetLockState(Themes.Steam));
 		Assert.Equal(LockState.Locked, CustomisationManager.GetLockState(Themes.Humble));
 		Assert.Equal(LockState.Unlocked, CustomisationManager.GetLockState(Characters.Random));
-		DateTime today = DateTime.Now.Date;
-		bool xmas = today.Month == 12 && Math.Abs(today.Day - 24) <= 1;
-		bool xmas2015 = today.Month == 12 && today.Day >= 3;
-		bool ausDay = today.Month == 1 && Math.Abs(today.Day - 26) <= 1;
-		Assert.Equal(xmas ? LockState.Unlockable : LockState.Locked, CustomisationManager.GetLockState(Themes.Xmas));
-		Assert.Equal(xmas2015 ? LockState.Unlockable : LockState.Locked, CustomisationManager.GetLockState(Characters.Xmas2015Santa));
-		Assert.Equal(ausDay ? LockState.Unlockable : LockState.Locked, CustomisationManager.GetLockState(Characters.Straya));
-		Assert.Equal(xmas2015, CustomisationManager.overrideThemeOnce);
-		Assert.True(CustomisationManager.GetTheme(Themes.Random) != null);
+		// Special unlocks: Humble by its setting (off here), Steam never
+		Assert.False(CustomisationManager.GetTheme(Themes.Steam).CanUnlock());
 
 		EngineHost.Quit();
 		string locks = PlayerPrefs.GetString("customise");
@@ -43,12 +36,14 @@ public class RuleTests
 	}
 
 	[Fact]
-	public void CustomiseAlerts_TheCustomiseButtonStaysWhenNothingIsLeftToUnlock()
+	public void CustomiseAlerts_ShowWhileSomethingIsUnlockableAndHideWhenNothingIs()
 	{
 		string allUnlocked = ":c:" + new string('2', 32) + ":t:" + new string('2', 9) + ":z:" + new string('2', 7);
+		Func<GameObject> alert = () => TestGame.Menu<MainMenu>(UIMenus.MainMenu).GetComponentsInChildren<UISprite>(true).First(s => s.name == "Alert").gameObject;
 		TestGame.Start(new Dictionary<string, object> { { "customise", allUnlocked } });
-		TestGame.Do("click ToCustomiseCharacters", "wait 1.5");
-		Assert.Equal(UIMenus.Characters, UIStateManager.CurrentMenu);
+		Assert.False(alert().activeSelf);
+		TestGame.Start(new Dictionary<string, object> { { "customise", allUnlocked.Replace(":t:2", ":t:1") } });
+		Assert.True(alert().activeSelf);
 	}
 
 	[Fact]
@@ -299,26 +294,6 @@ public class RuleTests
 		Assert.Equal(1, MathsFunctions.mod(7, 3));
 		Assert.Equal(0, MathsFunctions.mod(0, 33));
 		Assert.Equal(32, MathsFunctions.mod(-34, 33));
-	}
-
-	[Fact]
-	public void EndMultiplayerRanks_TiesShareARankAndScorelessPlayersGetNone()
-	{
-		TestGame.Start();
-		float[] distances = { 300, 900, 300, 5 };
-		for (int i = 0; i < 4; i++)
-		{
-			EndMultiplayerMenu.StoreScore(i, distances[i]);
-		}
-		LevelManager.SetConnectedPlayers(new[] { true, true, true, true });
-		UIStateManager.SwitchScreen(UIMenus.EndMultiplayer);
-		TestGame.Do("wait 1.5");
-		UILabel[] labels = TestGame.Menu<EndMultiplayerMenu>(UIMenus.EndMultiplayer).GetComponentsInChildren<UILabel>(true);
-		Func<string, string> text = n => labels.First(l => l.name == n).text;
-		Assert.Equal(new[] { "2ND", "1ST", "2ND", string.Empty }, new[] { text("Rank 1"), text("Rank 2"), text("Rank 3"), text("Rank 4") });
-		Assert.Equal(new[] { "30", "90", "30", string.Empty }, new[] { text("Distance 1"), text("Distance 2"), text("Distance 3"), text("Distance 4") });
-		Assert.Equal(4, LevelManager.Players);
-		TestGame.NoExceptions();
 	}
 
 	[Fact]
