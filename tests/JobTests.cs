@@ -57,8 +57,12 @@ public class JobTests
 		TestGame.Do("press");
 		Assert.True(TestRun.Until(() => TestGame.Moon.LockedInOrbit, 4));
 		Assert.True(TestRun.Until(() => !LevelEdge.IsBlocking(), 0.5f));
-		TestGame.Do("wait 0.3");
+		TestGame.Do("wait 3");
 		Assert.True(TestGame.Moon.LockedInOrbit);
+		// Orbiting long enough for the moon trail's ring of points to wrap: its mesh still ends at the moon
+		Trail trail = TestGame.Moon.GetComponentInChildren<Trail>();
+		Vector3[] vertices = ((Mesh)typeof(Trail).GetField("mesh", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(trail)).vertices;
+		Assert.True(Vector3.Distance(trail.transform.position, (vertices[0] + vertices[1]) * 0.5f) < 0.01f);
 		TestGame.Do("release");
 		Assert.False(TestGame.Moon.LockedInOrbit);
 		// Letting go blocks the edges again (checked at once: the flight after it may meet a blocked edge or a planet)
@@ -215,11 +219,14 @@ public class JobTests
 		Assert.Equal(LockState.Unlockable, CustomisationManager.GetLockState(Characters.Trucker));
 		Assert.Equal(LockState.Locked, CustomisationManager.GetLockState(Characters.Arrow));
 		TestRun.Climb(110);
+		int total = Settings.TotalDistance;
 		TestGame.Do("click ToCustomiseCharacters", "wait 1.5");
 		Assert.Equal(UIMenus.Characters, UIStateManager.CurrentMenu);
 		CharacterButton[] buttons = TestGame.Menu<CharactersMenu>(UIMenus.Characters).GetComponentsInChildren<CharacterButton>(true);
 		Assert.Equal(33, buttons.Length);
 		Assert.Equal("150", buttons.First(b => b.myCharacter == Characters.Arrow).buttonObject.requirement.text);
+		Assert.Equal(CustomisationManager.Instance.customisableBGLocked, buttons.First(b => b.myCharacter == Characters.Arrow).buttonObject.bg.color);
+		Assert.Equal(CustomisationManager.Instance.customisableBGUnlocked, buttons.First(b => b.myCharacter == Characters.Normal).buttonObject.bg.color);
 		TestGame.Do("click TRUCKER");
 		Assert.Equal(LockState.Unlocked, CustomisationManager.GetLockState(Characters.Trucker));
 		Assert.Equal(Characters.Trucker, Settings.PlayerCharacter);
@@ -236,6 +243,7 @@ public class JobTests
 		Assert.Equal("Themes/Humble/Logo", TestGame.Menu<MainMenu>(UIMenus.MainMenu).GetComponentsInChildren<UITexture>(true).First().mainTexture.name);
 		TestGame.Do("click BackToGame", "wait 1.5");
 		Assert.Equal(UIMenus.EndLevelScreen, UIStateManager.CurrentMenu);
+		Assert.Equal(total, Settings.TotalDistance);
 
 		EngineHost.Quit();
 		TestGame.Restart();
@@ -401,6 +409,10 @@ public class JobTests
 		EtceteraAndroid.PressAlertButton("Yes");
 		Assert.True(answer);
 		Assert.Equal("showAlert: Quit? | Sure? | Yes | No", EtceteraAndroid.asked.Last());
+		// Dismissed with the back button: the dialogue is cancelled
+		CALVAVEX_Messages.ShowDialogue("Quit?", "Sure?", "Yes", "No", yes => answer = yes);
+		EtceteraAndroidManager.alertCancelledEvent();
+		Assert.False(answer);
 
 		Assert.True(ScoresAndAchievements.IsConnected);
 		CALVAVEX_ScoresAndAchievements.RevealAchievement("a1");
@@ -412,6 +424,11 @@ public class JobTests
 		Texture2D image = new Texture2D(4, 4);
 		CALVAVEX_Sharing.ShareViaEmail("a@b.c", "Score", "I scored", image);
 		Assert.StartsWith("showEmailComposer: a@b.c | Score | I scored", EtceteraAndroid.asked.Last());
+		// The end screen before any run's screenshot shares the text alone
+		UIStateManager.SwitchScreen(UIMenus.EndLevelScreen);
+		TestGame.Do("wait 1.5", "click ShareTwitter");
+		TestGame.Menu<EndLevelMenu>(UIMenus.EndLevelScreen).ShareFacebook();
+		Assert.Equal(2, EtceteraAndroid.asked.Count(a => a.StartsWith("shareWithNativeShareIntent") && a.EndsWith("Share your score... | ")));
 		TestGame.NoExceptions();
 	}
 

@@ -167,6 +167,30 @@ public class RuleTests
 		Assert.False(ScoresAndAchievements.IsConnected);
 		CALVAVEX_ScoresAndAchievements.UnlockAchievement("a1");
 		Assert.Single(PlayGameServices.unlockedAchievements);
+		// Signing in again (Achievements) loads the leaderboards again: scores reach them
+		CALVAVEX_ScoresAndAchievements.ShowAchievements();
+		CALVAVEX_ScoresAndAchievements.SubmitScore("b1", 40);
+		Assert.Equal(40, CALVAVEX_ScoresAndAchievements.GetScore("b1"));
+	}
+
+	[Fact]
+	public void Interstitials_AFailedReloadRunsNoCallbackAgainAndWaitsForTheNextAsk()
+	{
+		TestGame.Start();
+		Func<int> loads = () => TestGame.Log.ToString().Split("interstitial load asked").Length - 1;
+		int calls = 0, before = loads();
+		AndroidAdMobController.failLoading = true;
+		Ads.CreateInterstitial(() => calls++);
+		TestGame.Do("wait 1");
+		Assert.Equal(1, calls);
+		Assert.Equal(before + 1, loads());
+		AndroidAdMobController.failLoading = false;
+		Ads.CreateInterstitial(() => calls++);
+		TestGame.Do("wait 0.1");
+		Ads.CreateInterstitial(() => calls++);
+		TestGame.Do("wait 0.1");
+		Assert.Equal(2, AndroidAdMobController.interstitialsShown);
+		Assert.Equal(2, calls);
 	}
 
 	[Fact]

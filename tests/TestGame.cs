@@ -110,6 +110,7 @@ public static class TestGame
 		FlurryAnalytics.logged.Clear();
 		ChartboostSDK.Chartboost.cachedInterstitials.Clear();
 		AndroidAdMobController.interstitialsShown = 0;
+		AndroidAdMobController.failLoading = false;
 		IOSInAppPurchaseManager.restoresAsked = 0;
 		UICamera.list.Clear();
 		UIPanel.list.Clear();

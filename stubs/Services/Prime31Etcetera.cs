@@ -9,7 +9,7 @@ using UnityEngine;
 public static class EtceteraAndroidManager
 {
 	public static Action<string> alertButtonClickedEvent;
-	public static Action albumChooserCancelledEvent;
+	public static Action alertCancelledEvent;
 	public static Action askForReviewWillOpenMarketEvent;
 	public static Action askForReviewRemindMeLaterEvent;
 	public static Action askForReviewDontAskAgainEvent;

@@ -1,6 +1,6 @@
 // Stand-in for UnionAssets' (Stan's Assets) Android AdMob and immersive-mode plug-ins:
 // no ad is fetched or drawn. Calls are logged; banners keep their shown/hidden state; an
-// interstitial "loads" when asked, and showing one counts it (AndroidAdMobController.interstitialsShown),
+// interstitial "loads" when asked (fails to, while a test sets failLoading), and showing one counts it (AndroidAdMobController.interstitialsShown),
 // opens and closes it, raising the same named events as the plug-in, on the next frame, as the native side's messages arrive.
 using System;
 using System.Collections.Generic;
@@ -58,6 +58,8 @@ public class GoogleMobileAdBanner
 public class AndroidAdMobController
 {
 	public static int interstitialsShown;
+	// The stand-in's own switch (not the plug-in's), set by a test alone: interstitials fail to load, as with no network
+	public static bool failLoading;
 
 	private readonly Dictionary<string, List<Delegate>> listeners = new Dictionary<string, List<Delegate>>();
 	private readonly Dictionary<int, GoogleMobileAdBanner> banners = new Dictionary<int, GoogleMobileAdBanner>();
@@ -93,7 +95,7 @@ public class AndroidAdMobController
 	public void LoadInterstitialAd()
 	{
 		Debug.Log("AdMob (stand-in): interstitial load asked");
-		Dispatch("on_interstitial_ad_loaded");
+		Dispatch(failLoading ? "on_interstitial_ad_failed_loading" : "on_interstitial_ad_loaded");
 	}
 
 	public void ShowInterstitialAd()
@@ -143,7 +145,8 @@ public class AndroidAdMobController
 
 		private void Update()
 		{
-			while (pending.Count > 0)
+			// What a handler asks now arrives on the frame after
+			for (int n = pending.Count; n > 0; n--)
 			{
 				controller.DispatchNow(pending.Dequeue());
 			}

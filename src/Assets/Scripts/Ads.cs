@@ -59,16 +59,21 @@ public class Ads : MonoSingleton<Ads> {
 		if (isAdLoaded) {
 			SA_Singleton<AndroidAdMobController>.instance.ShowInterstitialAd();
 			isAdLoaded = false;
+		} else {
+			SA_Singleton<AndroidAdMobController>.instance.LoadInterstitialAd();
 		}
 	}
 
 	Action interstitialCallback;
 
 	void LocalCloseInterstitial () {
-		SA_Singleton<AndroidAdMobController>.instance.LoadInterstitialAd();
 		Debug.Log("Interstitial closed");
 		if(Instance.interstitialCallback != null) {
-			Instance.interstitialCallback();
+			Action callback = Instance.interstitialCallback;
+			Instance.interstitialCallback = null;
+			// Reload after a shown or asked-for ad; a failed reload, with no callback left, waits for the next CreateInterstitial
+			SA_Singleton<AndroidAdMobController>.instance.LoadInterstitialAd();
+			callback();
 		}
 	}
 

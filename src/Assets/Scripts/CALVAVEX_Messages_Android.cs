@@ -16,7 +16,7 @@ public class CALVAVEX_Messages_Android : CALVAVEX_Messages
 	{
 		/* NOTE - Android Native doesn't have a close dialog/message callback in the same was as iOS, so register for loads of callbacks. */
 		EtceteraAndroidManager.alertButtonClickedEvent			+= this.AndroidAlertConfirmed;
-		EtceteraAndroidManager.albumChooserCancelledEvent		+= this.AndroidAlertCancelled;
+		EtceteraAndroidManager.alertCancelledEvent				+= this.AndroidAlertCancelled;
 		EtceteraAndroidManager.askForReviewWillOpenMarketEvent	+= this.AndroidReviewConfirmed;
 		EtceteraAndroidManager.askForReviewRemindMeLaterEvent	+= this.AndroidReviewLater;
 		EtceteraAndroidManager.askForReviewDontAskAgainEvent	+= this.AndroidReviewRejected;

@@ -66,7 +66,6 @@ public class CALVAVEX_ScoresAndAchievements : MonoBehaviour
 			Instance = CALVAVEXWrappersCore.CreateComponentInstance<CALVAVEX_ScoresAndAchievements_Android>();
 		}
 
-		Instance.onConnectionResult = connectionResults;
 		achievements = new Dictionary<string, AchievementData>();
 		leaderboards = new Dictionary<string, LeaderboardData>();
 
@@ -80,6 +79,7 @@ public class CALVAVEX_ScoresAndAchievements : MonoBehaviour
 		/* Setup & login */
 		else
 		{			
+			Instance.onConnectionResult = connectionResults;
 			Instance.L_SetUpCallbacks();
 			/* Force a login if this function is called */
 			Instance.L_Initialise(forceConnect);

@@ -130,6 +130,7 @@ public class CALVAVEX_ScoresAndAchievements_Android : CALVAVEX_ScoresAndAchievem
 	{
 		if(CALVAVEXWrappersCore.LogLevel >= LogLevels.Verbose) Debug.Log("CALVAVEX Achievements: GPG signedout");
 		PlayerPrefs.SetInt ("GPG_AutoSignin", 0);
+		achievementsLoaded = leaderboardsLoaded = false; // the next login's Init starts empty lists: load them again
 		C_LoggedOut ();
 	}
 	

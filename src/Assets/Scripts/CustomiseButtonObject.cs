@@ -78,7 +78,7 @@ public class CustomiseButtonObject : MonoBehaviour
 		uiButton.enabled = enabled;
 		lockedContainer.SetActive(!enabled);
 		unlockedContainer.SetActive(enabled);
-		bg.color = enabled ? CustomisationManager.Instance.customisableBGLocked : CustomisationManager.Instance.customisableBGUnlocked;
+		bg.color = enabled ? CustomisationManager.Instance.customisableBGUnlocked : CustomisationManager.Instance.customisableBGLocked;
 	}
 	
 	public void SetButtonHighlight(bool selected, bool newlyUnlocked)

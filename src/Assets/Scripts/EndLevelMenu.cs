@@ -101,8 +101,12 @@ public class EndLevelMenu : MenuBase
 		{
 			AchievementManager.UnlockAchievement (Achievements.MiniSprint);
 		}
-		// Totaldistance achievements
-		Settings.TotalDistance += distance;
+		// Totaldistance achievements: a run counts once, though the screen opens again after customising
+		if (!processedEndRun)
+		{
+			Settings.TotalDistance += distance;
+			processedEndRun = true;
+		}
 		if (Settings.TotalDistance > 5000)
 		{
 			AchievementManager.UnlockAchievement (Achievements.NothingsGonnaStopMe);
@@ -152,6 +156,7 @@ public class EndLevelMenu : MenuBase
 	public static void SetDistance (float lastDistance)
 	{
 		distance = (int)(lastDistance * 0.1f);
+		processedEndRun = false;
 	}
 
 	public void Replay ()
@@ -178,7 +183,7 @@ public class EndLevelMenu : MenuBase
 
 	public void ShareTwitter ()
 	{
-		byte[] encoded = shareImage.EncodeToPNG ();
+		byte[] encoded = shareImage != null ? shareImage.EncodeToPNG () : new byte[0];
 		Debug.Log ("Captured image byte length: " + encoded.Length);
 		SharingHack.Instance.shareTexture = shareImage;
 		SharingHack.Instance.ShareTwitter("One More Line!", "I just scored " + distance + " playing #onemoreline by @CALVAVEXStudio");
@@ -188,7 +193,7 @@ public class EndLevelMenu : MenuBase
 
 	public void ShareFacebook ()
 	{
-		byte[] encoded = shareImage.EncodeToPNG ();
+		byte[] encoded = shareImage != null ? shareImage.EncodeToPNG () : new byte[0];
 		Debug.Log ("Captured image byte length: " + encoded.Length);
 		SharingHack.Instance.shareTexture = shareImage;
 		SharingHack.Instance.ShareFacebook ("One More Line!", "I just scored " + distance + " playing #onemoreline by @CALVAVEXStudio");

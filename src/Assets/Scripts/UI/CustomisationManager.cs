@@ -101,7 +101,7 @@ public class CustomisationManager : MonoSingleton<CustomisationManager>
         if (t == Themes.Random)
         {
             t = (Themes)UnityEngine.Random.Range(0, 7);
-            while ((int)t != 0 && (CustomisationManager.GetLockState(t) == LockState.Locked && t == Themes.Xmas2015))
+            while ((int)t != 0 && CustomisationManager.GetLockState(t) == LockState.Locked)
             {
                 t--;
             }
@@ -188,7 +188,7 @@ public class CustomisationManager : MonoSingleton<CustomisationManager>
         if (Settings.selectedTheme == Themes.Random)
         {
             Themes t = (Themes)UnityEngine.Random.Range(0, 7);
-            while ((int)t != 0 && (CustomisationManager.GetLockState(t) == LockState.Locked && t == Themes.Xmas2015))
+            while ((int)t != 0 && CustomisationManager.GetLockState(t) == LockState.Locked)
             {
                 t--;
             }

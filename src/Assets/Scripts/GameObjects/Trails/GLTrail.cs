@@ -14,7 +14,7 @@ public class GLTrail : BaseEntity
     private GameObject trailObj;
     private Mesh mesh;
 
-    private int Count { get { return endIndex == startIndex - 1 ? maxPoints : endIndex - startIndex; } }
+    private int Count { get { return (endIndex - startIndex + maxPoints) % maxPoints; } }
 
     private struct Point
     {
@@ -49,6 +49,13 @@ public class GLTrail : BaseEntity
         instanceMaterial = new Material(material);
         trailObj.renderer.material = instanceMaterial;
         trailObj.hideFlags = HideFlags.HideInHierarchy;
+    }
+
+    private void OnDestroy()
+    {
+        Destroy(trailObj);
+        Destroy(instanceMaterial);
+        Destroy(lineMaterial);
     }
 
     private Point[] points;

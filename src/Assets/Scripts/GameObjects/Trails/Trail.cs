@@ -32,7 +32,7 @@ public class Trail : BaseEntity
         }
     }
 
-    private int Count { get { return endIndex == startIndex - 1 ? maxPoints : endIndex - startIndex; } }
+    private int Count { get { return (endIndex - startIndex + maxPoints) % maxPoints; } }
 
     protected override void Awake()
     {
@@ -61,6 +61,12 @@ public class Trail : BaseEntity
         trailObj.renderer.material = instanceMaterial;
 
         trailObj.hideFlags = HideFlags.HideInHierarchy;
+    }
+
+    private void OnDestroy()
+    {
+        Destroy(trailObj);
+        Destroy(instanceMaterial);
     }
 
     private Point[] points;
@@ -101,7 +107,7 @@ public class Trail : BaseEntity
     private void Rebuild(RebuildMode rebuildMode)
     {
         int count = Count;
-        if (count == maxPoints) return;
+        if (count == maxPoints - 1) rebuildMode = RebuildMode.RebuildAll; // the ring is full: its oldest point has gone
 
         if (vertices == null) rebuildMode = RebuildMode.RebuildAll;
 
@@ -121,7 +127,7 @@ public class Trail : BaseEntity
                 vertices.Insert(0, points[index].position + transform.right * (width * 0.5f));
                 vertices.Insert(0, points[index].position - transform.right * (width * 0.5f));
 
-                int triangleIndex = index * 2;
+                int triangleIndex = i * 2;
 
                 triangles.Insert(0, triangleIndex);
                 triangles.Insert(0, triangleIndex - 1);
