@@ -107,7 +107,7 @@ public class Trail : BaseEntity
     private void Rebuild(RebuildMode rebuildMode)
     {
         int count = Count;
-        if (count == maxPoints - 1) rebuildMode = RebuildMode.RebuildAll; // the ring is full: its oldest point has gone
+        if (count == maxPoints - 1 && rebuildMode == RebuildMode.PointAdded) rebuildMode = RebuildMode.RebuildAll; // the ring is full: its oldest point has gone
 
         if (vertices == null) rebuildMode = RebuildMode.RebuildAll;
 
