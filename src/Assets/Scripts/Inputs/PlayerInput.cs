@@ -5,7 +5,7 @@ public class PlayerInput
 {
     private int playerID;
     private Dictionary<GameButtons, InputInfo> buttons;
-    private const int Controller1ACode = 350;
+    private const int Controller1ACode = (int)KeyCode.Joystick1Button0;
     private const int ControllerCodeStep = 20;
 
     public PlayerInput(int playerID)
@@ -34,7 +34,7 @@ public class PlayerInput
         InputInfo temp;
         bool tempPressed;
 
-        for (int i = 0; i < 5; ++i)
+        for (int i = 0; i < (int)GameButtons.MAX; ++i)
         {
             temp = buttons[(GameButtons)i];
             tempPressed = false;
@@ -89,7 +89,7 @@ public class PlayerInput
     {
         if (button == GameButtons.AllAny)
         {
-            for (int i = 0; i < 5; ++i)
+            for (int i = 0; i < (int)GameButtons.MAX; ++i)
             {
                 SetState((GameButtons)i, state);
             }
@@ -113,7 +113,7 @@ public class PlayerInput
     {
         if (button == GameButtons.AllAny)
         {
-            for (int i = 0; i < 5; ++i)
+            for (int i = 0; i < (int)GameButtons.MAX; ++i)
             {
                 if (IsDown((GameButtons)i))
                 {
@@ -129,7 +129,7 @@ public class PlayerInput
     {
         if (button == GameButtons.AllAny)
         {
-            for (int i = 0; i < 5; ++i)
+            for (int i = 0; i < (int)GameButtons.MAX; ++i)
             {
                 if (IsUp((GameButtons)i))
                 {
@@ -145,7 +145,7 @@ public class PlayerInput
     {
         if (button == GameButtons.AllAny)
         {
-            for (int i = 0; i < 5; ++i)
+            for (int i = 0; i < (int)GameButtons.MAX; ++i)
             {
                 if (IsInState((GameButtons)i, state))
                 {
@@ -161,7 +161,7 @@ public class PlayerInput
     {
         if (button == GameButtons.AllAny)
         {
-            for (int i = 0; i < 5; ++i)
+            for (int i = 0; i < (int)GameButtons.MAX; ++i)
             {
                 ClearDoubleTap((GameButtons)i);
             }

@@ -39,6 +39,6 @@ public class CharactersMenu : CustomiseMenu
 
     protected override int GetLength()
     {
-        return 32;
+        return (int)Characters.MAX;
     }
 }

@@ -64,7 +64,7 @@ public class CustomisationManager : MonoSingleton<CustomisationManager>
     {
         if (c == Characters.Random)
         {
-            c = (Characters)UnityEngine.Random.Range(0, 32);
+            c = (Characters)UnityEngine.Random.Range(0, (int)Characters.MAX);
             while((int)c != 0 && CustomisationManager.GetLockState(c) == LockState.Locked)
             {
                 c--;
@@ -116,7 +116,7 @@ public class CustomisationManager : MonoSingleton<CustomisationManager>
             return LockState.Unlocked;
         }
         
-        if ((int)c >= 32)
+        if (c >= Characters.MAX)
         {
             return LockState.Locked;
         }
@@ -227,7 +227,7 @@ public class CustomisationManager : MonoSingleton<CustomisationManager>
     public static void SaveCustomisables()
     {
         string locks = ":c:";
-        for (int i = 0; i < 32; i++)
+        for (int i = 0; i < (int)Characters.MAX; i++)
         {
             locks += (int)MonoSingleton<CustomisationManager>.Instance.characters[i].lockState;
         }
@@ -355,7 +355,7 @@ public class CustomisationManager : MonoSingleton<CustomisationManager>
                 else if (MonoSingleton<CustomisationManager>.Instance.themes[i].CanUnlock())
                 {
                     CustomisationManager.SetLockState((Themes)i, LockState.Unlockable);
-                    if (i == 2)
+                    if (i == (int)Themes.Xmas2015)
                     {
                         SetOverrideTheme(Themes.Xmas2015);
                     }
