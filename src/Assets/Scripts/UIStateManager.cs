@@ -25,7 +25,7 @@ public class UIStateManager : MonoSingleton<UIStateManager>
 	{
 		get
 		{
-			return MonoSingleton<UIStateManager>.Instance.transitionTimer > 0f;
+			return Instance.transitionTimer > 0f;
 		}
 	}
 
@@ -33,11 +33,11 @@ public class UIStateManager : MonoSingleton<UIStateManager>
 	{
 		get
 		{
-			if (MonoSingleton<UIStateManager>.Instance.nextMenu != UIMenus.None)
+			if (Instance.nextMenu != UIMenus.None)
 			{
-				return MonoSingleton<UIStateManager>.Instance.nextMenu;
+				return Instance.nextMenu;
 			}
-			return MonoSingleton<UIStateManager>.Instance.currentMenu;
+			return Instance.currentMenu;
 		}
 	}
 
@@ -52,7 +52,7 @@ public class UIStateManager : MonoSingleton<UIStateManager>
 			return null;
 		}
 
-		return MonoSingleton<UIStateManager>.Instance.menuContainers[(int)menu];
+		return Instance.menuContainers[(int)menu];
 	}
 
 	protected override void Awake ()
@@ -141,12 +141,12 @@ public class UIStateManager : MonoSingleton<UIStateManager>
 	
 	public static void SwitchScreen (UIMenus newState)
 	{
-		if (MonoSingleton<UIStateManager>.Instance.currentMenu == newState || MonoSingleton<UIStateManager>.Instance.nextMenu == newState)
+		if (Instance.currentMenu == newState || Instance.nextMenu == newState)
 		{
 			return;
 		}
 		
-		MenuBase panel = MonoSingleton<UIStateManager>.Instance.GetPanel(MonoSingleton<UIStateManager>.Instance.currentMenu);
+		MenuBase panel = Instance.GetPanel(Instance.currentMenu);
 		
 		// Close current menu
 		if (panel != null)
@@ -155,8 +155,8 @@ public class UIStateManager : MonoSingleton<UIStateManager>
 		}
 		
 		// Start fade out
-		MonoSingleton<UIStateManager>.Instance.nextMenu = newState; 
-		MonoSingleton<UIStateManager>.Instance.transitionTimer = 2f; 
+		Instance.nextMenu = newState; 
+		Instance.transitionTimer = 2f; 
 	}
 
 	#endregion

@@ -32,7 +32,7 @@ public class CustomisationManager : MonoSingleton<CustomisationManager>
     {
         get
         {
-            return MonoSingleton<CustomisationManager>.Instance.themes[(int)Settings.selectedTheme];
+            return Instance.themes[(int)Settings.selectedTheme];
         }
     }
 
@@ -40,7 +40,7 @@ public class CustomisationManager : MonoSingleton<CustomisationManager>
     {
         get
         {
-            return MonoSingleton<CustomisationManager>.Instance.themes[0];
+            return Instance.themes[(int)Themes.Normal];
         }
     }
 
@@ -65,12 +65,12 @@ public class CustomisationManager : MonoSingleton<CustomisationManager>
         if (c == Characters.Random)
         {
             c = (Characters)UnityEngine.Random.Range(0, (int)Characters.MAX);
-            while((int)c != 0 && CustomisationManager.GetLockState(c) == LockState.Locked)
+            while(c != Characters.Normal && CustomisationManager.GetLockState(c) == LockState.Locked)
             {
                 c--;
             }
         }
-        return MonoSingleton<CustomisationManager>.Instance.characters[(int)c];
+        return Instance.characters[(int)c];
     }
 
     public static CustomisationAsset GetTrail()
@@ -83,12 +83,12 @@ public class CustomisationManager : MonoSingleton<CustomisationManager>
         if (t == TrailType.Random)
         {
             t = (TrailType)UnityEngine.Random.Range(0, 9);
-            while ((int)t != 0 && CustomisationManager.GetLockState(t) == LockState.Locked)
+            while (t != TrailType.Normal && CustomisationManager.GetLockState(t) == LockState.Locked)
             {
                 t--;
             } 
         }
-        return MonoSingleton<CustomisationManager>.Instance.trails[(int)t];
+        return Instance.trails[(int)t];
     }
 
     public static ThemeAsset GetTheme()
@@ -101,12 +101,12 @@ public class CustomisationManager : MonoSingleton<CustomisationManager>
         if (t == Themes.Random)
         {
             t = (Themes)UnityEngine.Random.Range(0, 7);
-            while ((int)t != 0 && CustomisationManager.GetLockState(t) == LockState.Locked)
+            while (t != Themes.Normal && CustomisationManager.GetLockState(t) == LockState.Locked)
             {
                 t--;
             }
         }
-        return MonoSingleton<CustomisationManager>.Instance.themes[(int)t];
+        return Instance.themes[(int)t];
     }
 
     public static LockState GetLockState(Characters c)
@@ -120,7 +120,7 @@ public class CustomisationManager : MonoSingleton<CustomisationManager>
         {
             return LockState.Locked;
         }
-        return MonoSingleton<CustomisationManager>.Instance.characters[(int)c].lockState;
+        return Instance.characters[(int)c].lockState;
     }
 
     public static LockState GetLockState(TrailType t)
@@ -129,7 +129,7 @@ public class CustomisationManager : MonoSingleton<CustomisationManager>
         {
             return LockState.Unlocked;
         }
-        return MonoSingleton<CustomisationManager>.Instance.trails[(int)t].lockState;
+        return Instance.trails[(int)t].lockState;
     }
 
     public static LockState GetLockState(Themes t)
@@ -138,7 +138,7 @@ public class CustomisationManager : MonoSingleton<CustomisationManager>
         {
             return LockState.Unlocked;
         }
-        return MonoSingleton<CustomisationManager>.Instance.themes[(int)t].lockState;
+        return Instance.themes[(int)t].lockState;
     }
 
     public static void SetLockState(Characters c, LockState state)
@@ -147,12 +147,8 @@ public class CustomisationManager : MonoSingleton<CustomisationManager>
         {
             return;
         }
-        MonoSingleton<CustomisationManager>.Instance.characters[(int)c].lockState = state;
-        CALVAVEX_Analytics.LogEvent("unlock-character", false, new object[]
-        {
-          "CHARACTER",
-          Enum.GetName(typeof (Characters), (object) c)
-        });
+        Instance.characters[(int)c].lockState = state;
+        CALVAVEX_Analytics.LogEvent("unlock-character", false, "CHARACTER", Enum.GetName(typeof(Characters), c));
     }
 
     public static void SetLockState(TrailType t, LockState state)
@@ -161,12 +157,8 @@ public class CustomisationManager : MonoSingleton<CustomisationManager>
         {
             return;
         }
-        MonoSingleton<CustomisationManager>.Instance.trails[(int)t].lockState = state;
-        CALVAVEX_Analytics.LogEvent("unlock-trail", false, new object[]
-        {
-          "TRAIL",
-          Enum.GetName(typeof (TrailType), (object) t)
-        });
+        Instance.trails[(int)t].lockState = state;
+        CALVAVEX_Analytics.LogEvent("unlock-trail", false, "TRAIL", Enum.GetName(typeof(TrailType), t));
     }
 
     public static void SetLockState(Themes t, LockState state)
@@ -175,12 +167,8 @@ public class CustomisationManager : MonoSingleton<CustomisationManager>
         {
             return;
         }
-        MonoSingleton<CustomisationManager>.Instance.themes[(int)t].lockState = state;
-        CALVAVEX_Analytics.LogEvent("unlock-theme", false, new object[]
-        {
-          "THEME",
-          Enum.GetName(typeof (Themes), (object) t)
-        });
+        Instance.themes[(int)t].lockState = state;
+        CALVAVEX_Analytics.LogEvent("unlock-theme", false, "THEME", Enum.GetName(typeof(Themes), t));
     }
 
     public static void SetTheme()
@@ -188,7 +176,7 @@ public class CustomisationManager : MonoSingleton<CustomisationManager>
         if (Settings.selectedTheme == Themes.Random)
         {
             Themes t = (Themes)UnityEngine.Random.Range(0, 7);
-            while ((int)t != 0 && CustomisationManager.GetLockState(t) == LockState.Locked)
+            while (t != Themes.Normal && CustomisationManager.GetLockState(t) == LockState.Locked)
             {
                 t--;
             }
@@ -229,19 +217,19 @@ public class CustomisationManager : MonoSingleton<CustomisationManager>
         string locks = ":c:";
         for (int i = 0; i < (int)Characters.MAX; i++)
         {
-            locks += (int)MonoSingleton<CustomisationManager>.Instance.characters[i].lockState;
+            locks += (int)Instance.characters[i].lockState;
         }
 
         locks += ":t:";
         for (int i = 0; i < 9; i++)
         {
-            locks += (int)MonoSingleton<CustomisationManager>.Instance.trails[i].lockState;
+            locks += (int)Instance.trails[i].lockState;
         }
 
         locks += ":z:";
         for (int i = 0; i < 7; i++)
         {
-            locks += (int)MonoSingleton<CustomisationManager>.Instance.themes[i].lockState;
+            locks += (int)Instance.themes[i].lockState;
         }
 
         PlayerPrefs.SetString("customise", locks);
@@ -281,15 +269,15 @@ public class CustomisationManager : MonoSingleton<CustomisationManager>
             }
             else if(load)
             {
-                MonoSingleton<CustomisationManager>.Instance.characters[i - start].lockState = (LockState)(int.Parse(lockString[i].ToString()));
+                Instance.characters[i - start].lockState = (LockState)(int.Parse(lockString[i].ToString()));
             }
             else if(loadTrails)
             {
-                MonoSingleton<CustomisationManager>.Instance.trails[i - start].lockState = (LockState)(int.Parse(lockString[i].ToString()));
+                Instance.trails[i - start].lockState = (LockState)(int.Parse(lockString[i].ToString()));
             }
             else if(loadThemes)
             {
-                MonoSingleton<CustomisationManager>.Instance.themes[i - start].lockState = (LockState)(int.Parse(lockString[i].ToString()));
+                Instance.themes[i - start].lockState = (LockState)(int.Parse(lockString[i].ToString()));
             }
         }
         CheckUnlocks();
@@ -304,55 +292,55 @@ public class CustomisationManager : MonoSingleton<CustomisationManager>
         bool tUnlocked = false;
         bool thUnlocked = false;
         //default unlocked
-        for (int i = 0; i < MonoSingleton<CustomisationManager>.Instance.characters.Length; i++)
+        for (int i = 0; i < Instance.characters.Length; i++)
         {
-            if (MonoSingleton<CustomisationManager>.Instance.characters[i].lockState == LockState.Locked)
+            if (Instance.characters[i].lockState == LockState.Locked)
             {
-                if (MonoSingleton<CustomisationManager>.Instance.characters[i].unlockCondition == UnlockCondition.Distance && MonoSingleton<CustomisationManager>.Instance.characters[i].distance == 0)
+                if (Instance.characters[i].unlockCondition == UnlockCondition.Distance && Instance.characters[i].distance == 0)
                 {
                     CustomisationManager.SetLockState((Characters)i, LockState.Unlocked);
                 }
-                else if (MonoSingleton<CustomisationManager>.Instance.characters[i].CanUnlock())
+                else if (Instance.characters[i].CanUnlock())
                 {
                     CustomisationManager.SetLockState((Characters)i, LockState.Unlockable);
                     cUnlocked = true;
                 }
             }
-            else if (MonoSingleton<CustomisationManager>.Instance.characters[i].lockState == LockState.Unlockable)
+            else if (Instance.characters[i].lockState == LockState.Unlockable)
             {
                 cUnlocked = true;
             }
         }
 
-        for (int i = 0; i < MonoSingleton<CustomisationManager>.Instance.trails.Length; i++)
+        for (int i = 0; i < Instance.trails.Length; i++)
         {
-            if (MonoSingleton<CustomisationManager>.Instance.trails[i].lockState == LockState.Locked)
+            if (Instance.trails[i].lockState == LockState.Locked)
             {
-                if (MonoSingleton<CustomisationManager>.Instance.trails[i].unlockCondition == UnlockCondition.Distance && MonoSingleton<CustomisationManager>.Instance.trails[i].distance == 0)
+                if (Instance.trails[i].unlockCondition == UnlockCondition.Distance && Instance.trails[i].distance == 0)
                 {
                     CustomisationManager.SetLockState((TrailType)i, LockState.Unlocked);
                 }
-                else if (MonoSingleton<CustomisationManager>.Instance.trails[i].CanUnlock())
+                else if (Instance.trails[i].CanUnlock())
                 {
                     CustomisationManager.SetLockState((TrailType)i, LockState.Unlockable);
                     tUnlocked = true;
                 }
             }
-            else if (MonoSingleton<CustomisationManager>.Instance.trails[i].lockState == LockState.Unlockable)
+            else if (Instance.trails[i].lockState == LockState.Unlockable)
             {
                 tUnlocked = true;
             }
         }
 
-        for (int i = 0; i < MonoSingleton<CustomisationManager>.Instance.themes.Length; i++)
+        for (int i = 0; i < Instance.themes.Length; i++)
         {
-            if (MonoSingleton<CustomisationManager>.Instance.themes[i].lockState == LockState.Locked)
+            if (Instance.themes[i].lockState == LockState.Locked)
             {
-                if (MonoSingleton<CustomisationManager>.Instance.themes[i].unlockCondition == UnlockCondition.Distance && MonoSingleton<CustomisationManager>.Instance.themes[i].distance == 0)
+                if (Instance.themes[i].unlockCondition == UnlockCondition.Distance && Instance.themes[i].distance == 0)
                 {
                     CustomisationManager.SetLockState((Themes)i, LockState.Unlocked);
                 }
-                else if (MonoSingleton<CustomisationManager>.Instance.themes[i].CanUnlock())
+                else if (Instance.themes[i].CanUnlock())
                 {
                     CustomisationManager.SetLockState((Themes)i, LockState.Unlockable);
                     if (i == (int)Themes.Xmas2015)
@@ -362,17 +350,17 @@ public class CustomisationManager : MonoSingleton<CustomisationManager>
                     thUnlocked = true;
                 }
             }
-            else if (MonoSingleton<CustomisationManager>.Instance.themes[i].lockState == LockState.Unlockable)
+            else if (Instance.themes[i].lockState == LockState.Unlockable)
             {
                 thUnlocked = true;
             }
         }
 
         // Enable ulockable alert gameobjects
-        SetUnlockAlert(cUnlocked || tUnlocked || thUnlocked, MonoSingleton<CustomisationManager>.Instance.newUnlockAlerts);
-        SetUnlockAlert(cUnlocked, MonoSingleton<CustomisationManager>.Instance.characterUnlockAlerts);
-        SetUnlockAlert(tUnlocked, MonoSingleton<CustomisationManager>.Instance.trailUnlockAlerts);
-        SetUnlockAlert(thUnlocked, MonoSingleton<CustomisationManager>.Instance.themeUnlockAlerts);
+        SetUnlockAlert(cUnlocked || tUnlocked || thUnlocked, Instance.newUnlockAlerts);
+        SetUnlockAlert(cUnlocked, Instance.characterUnlockAlerts);
+        SetUnlockAlert(tUnlocked, Instance.trailUnlockAlerts);
+        SetUnlockAlert(thUnlocked, Instance.themeUnlockAlerts);
     }
 
     /// <summary>

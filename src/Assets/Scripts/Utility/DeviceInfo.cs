@@ -42,7 +42,7 @@ public static class DeviceInfo
         }
 
 		// Get the ratio of the screen
-		ScreenRatio = (float)Screen.height / (float)Screen.width;
+		ScreenRatio = (float)Screen.height / Screen.width;
 
 		// Correct orientation issues when playing on a big screen
 		IsLandscapeDisplay = ScreenRatio < 1f;

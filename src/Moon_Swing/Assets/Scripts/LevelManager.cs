@@ -115,12 +115,12 @@ public class LevelManager : MonoSingleton<LevelManager> {
 	}
 	
 	public static void ResetLevel() {
-		MonoSingleton<LevelManager>.Instance.CaptureBestEvent();
+		Instance.CaptureBestEvent();
 		EndLevelMenu.SetDistance(ScoreManager.Distance);
 
 		ScoreManager.RecordScores();
 
-		MonoSingleton<LevelManager>.Instance.Init();
+		Instance.Init();
 	}
 
 	public static void SetConnectedPlayers(bool[] connectedPlayers) {
@@ -141,9 +141,9 @@ public class LevelManager : MonoSingleton<LevelManager> {
 	}
 
 	public static void StartLevel() {
-		MonoSingleton<LevelManager>.Instance.startGameTransitionTimer = 0.5f;
+		Instance.startGameTransitionTimer = 0.5f;
 		InputManager.CancelInput(0.5f);
-		MonoSingleton<LevelManager>.Instance.moon.Pause(false);
+		Instance.moon.Pause(false);
 		ScoreManager.Reset();
 		UIStateManager.SwitchScreen(UIMenus.GameScreen);
 	}
@@ -367,7 +367,7 @@ public class LevelManager : MonoSingleton<LevelManager> {
 
 	private Texture2D capturedImage;
 	public static Texture2D GetLastScreenshot() {
-		return MonoSingleton<LevelManager>.Instance.capturedImage;
+		return Instance.capturedImage;
 	}
 
 	private void LevelGenerationUpdate() {

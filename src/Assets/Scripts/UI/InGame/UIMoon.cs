@@ -2,13 +2,13 @@ using UnityEngine;
 
 public class UIMoon : MonoSingleton<UIMoon> {
 
-    UnityEngine.Animator animator;
+    Animator animator;
     SpriteRenderer renderer;
     TrailManager trails;
 
     private void Start()
     {
-        animator = GetComponent<UnityEngine.Animator>();
+        animator = GetComponent<Animator>();
 
         renderer = GetComponentInChildren<SpriteRenderer>();
         trails = GetComponentInChildren<TrailManager>();

@@ -58,7 +58,7 @@ public class PlayersScreen : MenuBase
 	{
 		base.ScreenOpening();
 		
-		MonoSingleton<UIMoon>.Instance.Stop();
+		UIMoon.Instance.Stop();
 		
 		gameMode = Settings.GameMode;
 		bool showConsoleControls = false;
