@@ -22,18 +22,18 @@ public class Ads : MonoSingleton<Ads> {
 
 		AddEventListener("on_interstitial_ad_closed", Instance.LocalCloseInterstitial);
 		AddEventListener("on_interstitial_ad_failed_loading", Instance.LocalCloseInterstitial);
-		AddEventListener("on_interstitial_ad_loaded", OnInterstisialsLoaded);
-		AddEventListener("on_interstitial_ad_opened", OnInterstisialsOpen);
+		AddEventListener("on_interstitial_ad_loaded", OnInterstitialLoaded);
+		AddEventListener("on_interstitial_ad_opened", OnInterstitialOpened);
 
 		Connect(bannerID, interstitialID);
 		Instance.initialised = true;
 	}
 
-	private static void OnInterstisialsLoaded() {
+	private static void OnInterstitialLoaded() {
 		isAdLoaded = true;
 	}
 
-	private static void OnInterstisialsOpen() {
+	private static void OnInterstitialOpened() {
 		isAdLoaded = false;
 	}
 

@@ -31,56 +31,56 @@ public class PlayerInput
 
     public void CheckInput()
     {
-        InputInfo temp;
-        bool tempPressed;
+        InputInfo info;
+        bool pressed;
 
         for (int i = 0; i < (int)GameButtons.MAX; ++i)
         {
-            temp = buttons[(GameButtons)i];
-            tempPressed = false;
+            info = buttons[(GameButtons)i];
+            pressed = false;
 
-            for (int k = 0; k < temp.keycodes.Length; ++k)
+            for (int k = 0; k < info.keycodes.Length; ++k)
             {
-                if (Input.GetKey(temp.keycodes[k]))
+                if (Input.GetKey(info.keycodes[k]))
                 {
-                    tempPressed = true;
+                    pressed = true;
                     break;
                 }
             }
 
-            if (tempPressed)
+            if (pressed)
             {
-                if (temp.state == InputState.Held)
+                if (info.state == InputState.Held)
                 {
-                    temp.holdTime += Time.deltaTime;
+                    info.holdTime += Time.deltaTime;
                 }
-                else if (temp.state == InputState.Pressed || temp.state == InputState.DoubleTap)
+                else if (info.state == InputState.Pressed || info.state == InputState.DoubleTap)
                 {
-                    temp.state = InputState.Held;
+                    info.state = InputState.Held;
                 }
                 else
                 {
-                    temp.holdTime = 0f;
-                    if (Time.time - temp.lastPressedTime < 0.5f)
+                    info.holdTime = 0f;
+                    if (Time.time - info.lastPressedTime < 0.5f)
                     {
-                        temp.state = InputState.DoubleTap;
-                        temp.lastPressedTime = 0f;
+                        info.state = InputState.DoubleTap;
+                        info.lastPressedTime = 0f;
                     }
                     else
                     {
-                        temp.state = InputState.Pressed;
-                        temp.lastPressedTime = Time.time;
+                        info.state = InputState.Pressed;
+                        info.lastPressedTime = Time.time;
                     }
                 }
             }
-            else if (temp.state == InputState.Released)
+            else if (info.state == InputState.Released)
             {
-                temp.state = InputState.None;
-                temp.holdTime = 0f;
+                info.state = InputState.None;
+                info.holdTime = 0f;
             }
-            else if (temp.state != InputState.None)
+            else if (info.state != InputState.None)
             {
-                temp.state = InputState.Released;
+                info.state = InputState.Released;
             }
         }
     }

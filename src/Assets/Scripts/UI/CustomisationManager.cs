@@ -241,7 +241,7 @@ public class CustomisationManager : MonoSingleton<CustomisationManager>
     public static void LoadCustomisables()
     {
         string lockString = PlayerPrefs.GetString("customise", string.Empty);
-        bool load = false;
+        bool loadCharacters = false;
         bool loadTrails = false;
         bool loadThemes = false;
         int start = 0;
@@ -249,12 +249,12 @@ public class CustomisationManager : MonoSingleton<CustomisationManager>
         {
             if(lockString[i] == ':')
             {
-                load = false;
+                loadCharacters = false;
                 loadTrails = false;
                 loadThemes = false;
                 if(lockString[i + 1] == 'c')
                 {
-                    load = true;
+                    loadCharacters = true;
                 }
                 else if(lockString[i+1] == 't')
                 {
@@ -267,7 +267,7 @@ public class CustomisationManager : MonoSingleton<CustomisationManager>
                 i += 2;
                 start = i + 1;
             }
-            else if(load)
+            else if(loadCharacters)
             {
                 Instance.characters[i - start].lockState = (LockState)(int.Parse(lockString[i].ToString()));
             }

@@ -114,7 +114,7 @@ public class GLTrail : BaseEntity
 
     void OnRenderObject()
     {
-        int copOffs = Count;
+        int count = Count;
 
         CreateLineMaterial();
         // set the current material
@@ -127,7 +127,7 @@ public class GLTrail : BaseEntity
         GL.Color(material.color);
 
         int i1, i2;
-        for (int i = 0; i < copOffs - 1; i++)
+        for (int i = 0; i < count - 1; i++)
         {
             i1 = (startIndex + i) % maxPoints;
             i2 = (startIndex + i + 1) % maxPoints;

@@ -103,8 +103,8 @@ public class GrappleMoon : BaseMoon
         // Input
         if (!InputLocked)
         {
-            bool btn1 = Settings.HoldMode ? InputManager.IsUp() : InputManager.GetInputState() == InputState.Pressed;
-            if (btn1 && LockedInOrbit)
+            bool releaseInput = Settings.HoldMode ? InputManager.IsUp() : InputManager.GetInputState() == InputState.Pressed;
+            if (releaseInput && LockedInOrbit)
             {
                 velocity = Vector3.Cross(Vector3.back, orbitCentre - transform.position).normalized * velocity.magnitude * (lockedClockwise ? 1 : -1);
 
@@ -114,8 +114,8 @@ public class GrappleMoon : BaseMoon
                 GrappleRelease();
             }
 
-            bool btn2 = Settings.HoldMode ? InputManager.IsDown() : InputManager.GetInputState() == InputState.Pressed;
-            if (btn2 && grappleTarget == null && Vector3.Distance(grapple.transform.position, transform.position) < 1f)
+            bool grappleInput = Settings.HoldMode ? InputManager.IsDown() : InputManager.GetInputState() == InputState.Pressed;
+            if (grappleInput && grappleTarget == null && Vector3.Distance(grapple.transform.position, transform.position) < 1f)
             {
                 CelestialBody body = GetClosestCelestialBody(transform.position, velocity, grappleRange, true, lastGrappleTarget);
 
