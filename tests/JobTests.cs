@@ -1,4 +1,4 @@
-// One test per job of JOBS.md, through the scene as the host builds it and input as a player gives it.
+// One test for each thing the game does, through the scene as the host builds it and input as a player gives it.
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
