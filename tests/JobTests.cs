@@ -448,13 +448,14 @@ public class JobTests
 		Assert.True(bg.mainTextureOffset.y > 0);
 		Material edge = (Material)typeof(LevelEdge).GetField("m", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(LevelEdge.Instance);
 		Assert.Equal(new Color(1f, 0.2f, 0.6f, 1f), edge.color);
+		// The hint faded out 3 s after the game screen opened
+		TestGame.Do("wait 2");
+		Assert.Equal(0f, hint.alpha);
 		TestGame.Do("key Escape", "wait 6");
 		float height = ScoreManager.Distance;
 		Assert.True(LevelManager.Instance.lastDistance.gameObject.activeSelf);
 		Assert.Equal(height, LevelManager.Instance.lastDistance.transform.localPosition.y, 1);
 		Assert.Equal(height, LevelManager.Instance.bestDistance.transform.localPosition.y, 1);
-		// The hint faded out 3 s after the game screen opened
-		Assert.Equal(0f, hint.alpha);
 		TestGame.NoExceptions();
 
 		// DisplayVersion writes the version, with PREMIUM for a premium game, as the scene loads (then removes itself)
