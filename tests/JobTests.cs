@@ -197,8 +197,11 @@ public class JobTests
 		Assert.True(Settings.ShowAds);
 		menu.RestorePurchases();
 		Assert.Equal(1, IOSInAppPurchaseManager.restoresAsked);
+		int asked = TestGame.Log.ToString().Split("(stand-in): sign-in asked").Length;
 		TestGame.Do("click OpenAchievements", "click LinkToCALVAVEX", "click LinkToBatterie", "click LinkToBuySoundtrack");
 		string log = TestGame.Log.ToString();
+		// The asked-for sign-in fails once and is reported, not asked again
+		Assert.Equal(asked + 1, log.Split("(stand-in): sign-in asked").Length);
 		Assert.Contains("Show Achievements - No Connection", log);
 		Assert.False(ScoresAndAchievements.IsConnected);
 		Assert.Contains("OpenURL: http://www.smgstudio.example/games", log);
@@ -264,6 +267,10 @@ public class JobTests
 		UISprite box = TestGame.Menu<MainMenu>(UIMenus.MainMenu).GetComponentsInChildren<UISprite>(true).First(s => s.name == "Screen Size Box");
 		Assert.Equal(0.1f, box.bottomAnchor.relative);
 		Assert.Contains("created, SMART_BANNER", TestGame.Log.ToString());
+		// Remove ads bought: the banner is removed once, not again on each later screen
+		GoogleIAB.TestOwn(BillingHack.RemoveAdsSKU);
+		TestGame.Do("click OpenSettings", "wait 1.5", "click RemoveAds", "wait 0.5", "click BackToMain", "wait 1.5", "click StartLevel", "wait 1");
+		Assert.Single(TestGame.Log.ToString().Split('\n'), l => l.StartsWith("Removing banner ad"));
 
 		TestGame.Start(null, () => GoogleIAB.TestOwn(BillingHack.RemoveAdsSKU));
 		box = TestGame.Menu<MainMenu>(UIMenus.MainMenu).GetComponentsInChildren<UISprite>(true).First(s => s.name == "Screen Size Box");

@@ -158,6 +158,8 @@ public class RuleTests
 		int before = FlurryAnalytics.logged.Count;
 		CALVAVEX_Analytics.LogEvent("odd", false, "A", 1, "B");
 		Assert.Equal(before, FlurryAnalytics.logged.Count);
+		CALVAVEX_Analytics.LogEvent("twice", false, "A", 1, "A", 2);
+		Assert.Equal("logEvent: twice {A=2}", FlurryAnalytics.logged.Last());
 		CALVAVEX_Analytics.LogEvent("plain");
 		Assert.Equal("logEvent: plain", FlurryAnalytics.logged.Last());
 
@@ -171,6 +173,10 @@ public class RuleTests
 		CALVAVEX_ScoresAndAchievements.ShowAchievements();
 		CALVAVEX_ScoresAndAchievements.SubmitScore("b1", 40);
 		Assert.Equal(40, CALVAVEX_ScoresAndAchievements.GetScore("b1"));
+		// One leaderboard asked for while signed out: that one shows after the sign-in
+		CALVAVEX_ScoresAndAchievements.Logout();
+		CALVAVEX_ScoresAndAchievements.ShowLeaderboard("b1", LeaderboardScope.AllTime);
+		Assert.Contains("show leaderboard b1", TestGame.Log.ToString());
 	}
 
 	[Fact]
@@ -294,6 +300,7 @@ public class RuleTests
 	public void Layers_MasksAddRemoveAndContain()
 	{
 		Assert.Equal((1 << 8) | (1 << 12), Layers.GetMultipleLayers(Layers.Moon, Layers.Planet));
+		Assert.Equal(1 << 8, Layers.GetMultipleLayers(Layers.Moon, Layers.Moon));
 		LayerMask mask = Layers.ToLayerMask(Layers.Moon, Layers.Wall);
 		Assert.Equal((1 << 8) | (1 << 13), mask.value);
 		Assert.True(mask.Contains(Layers.Wall));
@@ -342,9 +349,32 @@ public class RuleTests
 	}
 
 	[Fact]
+	public void HelixTrail_GoesOnFromWhereItIsWhenTheGrappleChangesItsSpeed()
+	{
+		// The moon takes the helix (trail 2) as the scene loads; each grapple or release changes its speed,
+		// and one frame then moves it at most speed x dt x distance (0.42), wherever the clock stands
+		TestGame.Start(NoTutorial, () => Settings.PlayerTrail = (TrailType)2);
+		TestGame.Do("click StartLevel", "wait 2");
+		HelixTrail helix = TestGame.Moon.GetComponentInChildren<HelixTrail>();
+		float jump = 0f;
+		for (int i = 0; i < 8; i++)
+		{
+			float x = helix.trails[0].transform.localPosition.x;
+			helix.Grappled(i % 2 == 0);
+			EngineHost.Frame();
+			jump = Mathf.Max(jump, Mathf.Abs(helix.trails[0].transform.localPosition.x - x));
+			TestGame.Do("wait 0.2");
+		}
+		Assert.False(TestGame.Moon.Dying || TestGame.Moon.Dead);
+		Assert.InRange(jump, 0.01f, 0.45f);
+	}
+
+	[Fact]
 	public void AudioFade_MovesTheVolumeGraduallyWithinRange()
 	{
 		TestGame.Start();
+		// A fade-in of a track last played at full volume rises from the start, not from the old level
+		AudioController.PlayMusic("FadeTest", 1f);
 		AudioController.PlayMusic("FadeTest", 1f, 1f);
 		AudioSource source = AudioController.GetCurrentMusic().Source;
 		TestGame.Do("wait 0.5");

@@ -54,6 +54,7 @@ public class CALVAVEX_Messages : MonoBehaviour
 	{
 		/* Check class has been initialised */
 		if(Instance == null) Init();
+		if(Instance == null) return;
 
 		/* Set callbacks, it's a one call callback, not persistent I.e Unregister after use */
 		Instance.onMessageClosed = messageClosed;
@@ -66,6 +67,7 @@ public class CALVAVEX_Messages : MonoBehaviour
 	{
 		/* Check class has been initialised */
 		if(Instance == null) Init();
+		if(Instance == null) return;
 
 		/* Set callbacks, it's a one call callback, not persistent I.e Unregister after use */
 		Instance.onDialogueClosed = dialogueClosed;
@@ -78,6 +80,7 @@ public class CALVAVEX_Messages : MonoBehaviour
 	{
 		/* Check class has been initialised */
 		if(Instance == null) Init();
+		if(Instance == null) return false;
 
 		/* Should we ask the user? Have they said they wont rate already? */
 		if(!ignoreAlreadyRated && PlayerPrefs.GetInt(gameRatedStorage, 0) == 1)

@@ -91,7 +91,7 @@ public class CALVAVEX_ScoresAndAchievements : MonoBehaviour
 	/*! Returns true if a secure connection has been completed */ 
 	public static bool IsConnected()
 	{
-		return Instance.L_IsConnected();
+		return Instance != null && Instance.L_IsConnected();
 	}
 
 	/*! If the user is connected to their secure service will log out */
@@ -115,6 +115,7 @@ public class CALVAVEX_ScoresAndAchievements : MonoBehaviour
 		if(!IsConnected())
 		{
 			if(CALVAVEXWrappersCore.LogLevel >= LogLevels.Verbose) Debug.Log("CALVAVEX Achievements: Show Achievements - No Connection");
+			if(Instance == null) return false;
 			Init(true, Instance.C_ReconnectForAchievements);
 			return false;
 		}
@@ -159,7 +160,7 @@ public class CALVAVEX_ScoresAndAchievements : MonoBehaviour
 	/*! Returns bool if the achievement has been unlocked */
 	public static bool IsAchievementUnlocked(string achievement)
 	{ 
-		if (achievements.ContainsKey(achievement))
+		if (achievements != null && achievements.ContainsKey(achievement))
 		{
 			return achievements[achievement].isUnlocked;
 		}
@@ -170,7 +171,7 @@ public class CALVAVEX_ScoresAndAchievements : MonoBehaviour
 	/*! Returns bool if the achievement is hidden */
 	public static bool IsAchievementHidden(string achievement)
 	{ 
-		if (achievements.ContainsKey(achievement))
+		if (achievements != null && achievements.ContainsKey(achievement))
 		{
 			return  ! achievements[achievement].isUnlocked && achievements[achievement].isHidden;
 		}
@@ -187,6 +188,7 @@ public class CALVAVEX_ScoresAndAchievements : MonoBehaviour
 		if(!IsConnected())
 		{
 			if(CALVAVEXWrappersCore.LogLevel >= LogLevels.Verbose) Debug.Log("CALVAVEX Leaderboards: Show All Leaderboards - No Connection");
+			if(Instance == null) return;
 			Init(true, Instance.C_ReconnectForLeaderboards);
 			return;
 		}
@@ -200,7 +202,8 @@ public class CALVAVEX_ScoresAndAchievements : MonoBehaviour
 		if(!IsConnected())
 		{
 			if(CALVAVEXWrappersCore.LogLevel >= LogLevels.Verbose) Debug.Log("CALVAVEX Leaderboards: Show Leaderboard - No Connection");
-			Init(true, Instance.C_ReconnectForLeaderboards);
+			if(Instance == null) return;
+			Init(true, success => { if (success) ShowLeaderboard(leaderboard, scope); });
 			return;
 		}
 	

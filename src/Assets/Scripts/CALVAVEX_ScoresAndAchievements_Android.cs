@@ -29,7 +29,7 @@ public class CALVAVEX_ScoresAndAchievements_Android : CALVAVEX_ScoresAndAchievem
 		}
 		if (forceLogin || attemptingSilentSignin) 
 		{
-			attemptingSilentSignin = true;
+			attemptingSilentSignin = false;
 			PlayGameServices.authenticate ();
 		}	
 		else

@@ -73,6 +73,7 @@ public class MainMenu : MenuBase
 			if (banner != null)
 			{
 				Ads.DestroyBanner(banner.id);
+				banner = null;
 			}
 			return;
 		}

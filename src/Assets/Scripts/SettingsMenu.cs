@@ -77,7 +77,7 @@ public class SettingsMenu : MenuBase
 
 		Dictionary<string, string> settings = new Dictionary<string, string>();
 		settings.Add ("SOUND", Settings.AudioOn ? "ON" : "OFF");
-		settings.Add ("ADS", Settings.AudioOn ? "ON" : "OFF");
+		settings.Add ("ADS", Settings.ShowAds ? "ON" : "OFF");
 		settings.Add ("GOOGLE-PLAY", ScoresAndAchievements.IsConnected ? "YES" : "NO");
 	}
 

@@ -567,7 +567,7 @@ public class Track : MonoBehaviour
 		body.renderer.color = Colors.GetNext();
 
 		float moonTime;
-		if (celestialBodies.Count < 2)
+		if (celestialBodies.Count <= 2)
 		{
 			//use first one to set direction we want player to head and the rotation
 			if (celestialBodies.Count == 1)

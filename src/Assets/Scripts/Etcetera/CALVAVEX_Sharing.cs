@@ -45,7 +45,10 @@ public class CALVAVEX_Sharing : MonoBehaviour
         {
             Init();
         }
-        Instance.L_ShareSocial(title, body, imageLocation);
+        if (Instance != null)
+        {
+            Instance.L_ShareSocial(title, body, imageLocation);
+        }
     }
 
     public static void ShareViaEmail(string recipient, string title, string body, Texture2D image = null)
@@ -63,7 +66,10 @@ public class CALVAVEX_Sharing : MonoBehaviour
         {
             Init();
         }
-        Instance.L_ShareViaEmail(recipient, title, body, imageLocation);
+        if (Instance != null)
+        {
+            Instance.L_ShareViaEmail(recipient, title, body, imageLocation);
+        }
     }
 
     public static void SaveToPhotoGallery(Texture2D image)
@@ -82,7 +88,10 @@ public class CALVAVEX_Sharing : MonoBehaviour
             return;
         }
 
-        Instance.L_SaveToPhotoGallery(SaveImageToDevice(image));
+        if (Instance != null)
+        {
+            Instance.L_SaveToPhotoGallery(SaveImageToDevice(image));
+        }
     }
 
     private static string SaveImageToDevice(Texture2D texture)

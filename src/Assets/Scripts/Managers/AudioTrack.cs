@@ -72,7 +72,7 @@ public class AudioTrack : MonoBehaviour
     {
         if (AudioController.AudioOn)
         {
-            source.volume = start;
+            Volume = start;
             fadeDuration = duration;
             fadeTarget = end;
             fadeStep = (end - start) / duration;

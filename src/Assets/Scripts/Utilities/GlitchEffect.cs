@@ -22,6 +22,7 @@ public class GlitchEffect : MonoBehaviour {
 		}
 
 		normalizedRect = new Rect(0f, 0f, 1f, 1f);
+		shaderCullingMask = camera.cullingMask;
 	}
 
 	public void OnEnable()
@@ -44,7 +45,8 @@ public class GlitchEffect : MonoBehaviour {
 	{
 		glitchMaterial.mainTexture = null;
 		camera.targetTexture = null;
-		DestroyObject(shaderCamera);
+		DestroyObject(shaderCamera.gameObject);
+		DestroyObject(replaceRenderTexture);
 	}
 
 	public void OnPreRender()

@@ -15,8 +15,8 @@ public class ScoreManager : MonoSingleton<ScoreManager>
 	protected override void Awake()
 	{
 		base.Awake();
-		Reset();
 		Instance = this;
+		Reset();
 	}
 
 	public static void Reset() {

@@ -16,7 +16,6 @@ public class CALVAVEX_Analytics : MonoBehaviour
     } 
 
     IsConnected = false;
-    Instance.onConnectionResult = connectionResults;
 
     if (Instance == null){
       if (CALVAVEXWrappersCore.LogLevel >= LogLevel.Minimal){
@@ -29,6 +28,7 @@ public class CALVAVEX_Analytics : MonoBehaviour
 
       IsInitialised = false;
     } else {
+      Instance.onConnectionResult = connectionResults;
       Instance.L_Initialise(ID);
       IsInitialised = true;
     }
@@ -67,7 +67,7 @@ public class CALVAVEX_Analytics : MonoBehaviour
     Dictionary<string, string> newParams = new Dictionary<string,string>(parameters.Length);
 
     for (int i = 0; i < parameters.Length - 1; i+=2){
-      newParams.Add(parameters[i].ToString(), parameters[i+1].ToString());
+      newParams[parameters[i].ToString()] = parameters[i+1].ToString();
     }
 
     Instance.L_LogEvent(eventName, isTimed, newParams);

@@ -20,7 +20,6 @@ public class CALVAVEX_IAP : MonoBehaviour
     } 
 
     IsConnected = false;
-    Instance.onConnectionResult = connectionResults;
 
     if (purchases == null){
       purchases = new Dictionary<string, bool>();
@@ -64,6 +63,7 @@ public class CALVAVEX_IAP : MonoBehaviour
         }
       }
 
+      Instance.onConnectionResult = connectionResults;
       Instance.L_SetUpCallbacks();
       Instance.L_Initialise(ID);
       IsInitialised = true;

@@ -7,6 +7,7 @@ public class HelixTrail : TrailManager
     public float helixDistance = 0.5f;
 
     private float speed;
+    private float phase;
 
     protected override void Awake()
     {
@@ -19,7 +20,8 @@ public class HelixTrail : TrailManager
         if (Paused)
             return;
 
-        trails[0].transform.localPosition = Vector3.right * Mathf.Sin(Time.time * speed) * helixDistance;
+        phase += Time.deltaTime * speed;
+        trails[0].transform.localPosition = Vector3.right * Mathf.Sin(phase) * helixDistance;
         trails[1].transform.localPosition = -trails[0].transform.localPosition;
     }
 

@@ -4,9 +4,11 @@ public class CurveTrail : EquationTrailBase
 {
     [SerializeField]
     private AnimationCurve curve;
+    private float phase;
 
     protected override void CalculateEquation()
     {
-        pos.x = curve.Evaluate(speed * Time.time) * LineDistance;
+        phase += speed * Time.deltaTime;
+        pos.x = curve.Evaluate(phase) * LineDistance;
     }
 }

@@ -59,7 +59,7 @@ public class SpriteTrail : TrailManager
             {
                 if (smarterForwardAngle)
                 {
-                    temp.transform.rotation = Quaternion.Euler(0f, 0f, emissionPoint.rotation.eulerAngles.z + (previousAngle - emissionPoint.rotation.eulerAngles.z) * 0.5f);
+                    temp.transform.rotation = Quaternion.Euler(0f, 0f, emissionPoint.rotation.eulerAngles.z + Mathf.DeltaAngle(emissionPoint.rotation.eulerAngles.z, previousAngle) * 0.5f);
                 }
                 else
                 {

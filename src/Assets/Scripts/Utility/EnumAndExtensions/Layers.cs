@@ -34,7 +34,7 @@ public static class Layers
 		int layerMask = 0;
 		for (int i = 0; i < layers.Length; i++)
 		{
-			layerMask += 1 << (layers[i] & 31);
+			layerMask |= 1 << (layers[i] & 31);
 		}
 		return layerMask;
 	}
